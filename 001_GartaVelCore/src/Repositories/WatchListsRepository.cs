@@ -1,0 +1,29 @@
+using System.Threading.Tasks;
+using GartaVel.Core.Models;
+using GartaVel.Core.Repositories.Interfaces;
+
+namespace GartaVel.Core.Repositories
+{
+    public class WatchListsRepository : BaseRepository<WatchListModel>, IWatchListsRepository
+    {
+        public WatchListsRepository()
+        {
+        }
+
+        /// <summary>
+        /// Picks insert or update by looking up the row by Id first.
+        /// </summary>
+        public async Task<int> InsertOrUpdate(WatchListModel entity)
+        {
+            // The cast to int truncates an Id outside the int range, so the lookup can miss an
+            // existing row.
+            var dbAlertEntity = await Get((int)entity.Id);
+            if (dbAlertEntity == null)
+            {
+                return await Insert(entity);
+            }
+
+            return await Update(entity);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using GartaVel.Core.Enums;
+using System.ComponentModel.DataAnnotations;
+
+namespace GartaVel.Core.ValidationAttributes
+{
+    public class RequiredAlertWhen : ValidationAttribute
+    {
+        /// <summary>
+        /// Fails for null, for a value that is not an AlertWhenType, and for AlertWhenType.None.
+        /// </summary>
+        public override bool IsValid(object value)
+        {
+            var selectedRating = AlertWhenType.None;
+
+            if (value is AlertWhenType tempType)
+            {
+                selectedRating = tempType;
+            }
+
+            return selectedRating != AlertWhenType.None;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Globalization;
+
+namespace GartaVel.Droid.Helpers
+{
+    /// <summary>
+    /// Returns the first character of the culture's decimal separator, or '.' if reading it fails.
+    /// </summary>
+    public static class DecimalSeparatorHelper
+    {
+        private const char DEFAULT_SEPARATOR = '.';
+
+        public static char GetCurrentDecimalSeparator()
+        {
+            try
+            {
+                var currentSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                var currentSeparatorChar = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
+
+                return currentSeparatorChar;
+            }
+            catch
+            {
+                return DEFAULT_SEPARATOR;
+            }
+        }
+    }
+}
