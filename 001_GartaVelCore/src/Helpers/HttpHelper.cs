@@ -1,5 +1,3 @@
-using GartaVel.Core.DTOs.Notification.Request;
-using GartaVel.Core.DTOs.Security.Response;
 using GartaVel.Core.Enums;
 using GartaVel.Core.Helpers.Interfaces;
 using GartaVel.Core.Services.Exceptions.HttpExceptions;

@@ -1,4 +1,3 @@
-using GartaVel.Core.DTOs.Security.Response;
 using GartaVel.Core.Helpers.Interfaces;
 using Plugin.SecureStorage;
 

@@ -14,7 +14,7 @@ namespace GartaVel.Core.ValidationAttributes
         private readonly string _propertyName;
         private readonly AlertWhenType[] _propertyValues;
 
-        public RequiredIfAlertWhenEquals(string propertyName, AlertWhenType[] propertyValues)
+        public RequiredIfAlertWhenEquals(string propertyName, params AlertWhenType[] propertyValues)
         {
             _propertyName = propertyName;
             _propertyValues = propertyValues;

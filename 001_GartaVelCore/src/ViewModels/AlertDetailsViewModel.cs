@@ -20,7 +20,6 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
-using GartaVel.Core.Services.Interfaces;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Linq;

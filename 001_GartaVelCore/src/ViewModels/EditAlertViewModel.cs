@@ -115,9 +115,9 @@ namespace GartaVel.Core.ViewModels
                     return;
                 }
                 AlertWhen = value.TrackingType;
-                // SelectOption and the 52-week high and low conditions take no target value, so
+                // The placeholder and the 52-week high and low conditions take no target value, so
                 // the input is disabled and cleared.
-                if (value.TrackingType == AlertWhenType.SelectOption
+                if (value.TrackingType == AlertWhenType.None
                     || value.TrackingType == AlertWhenType.PriceLessThan52wkLow
                     || value.TrackingType == AlertWhenType.PriceGreaterThan52wkHigh)
                 {

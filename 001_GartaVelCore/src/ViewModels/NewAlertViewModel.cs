@@ -154,7 +154,7 @@ namespace GartaVel.Core.ViewModels
 
                 // These options need no threshold: the placeholder and the 52-week extremes. Every
                 // change of option resets AlertPrice to 0.
-                if (value.TrackingType == AlertWhenType.Select ||
+                if (value.TrackingType == AlertWhenType.None ||
                     value.TrackingType == AlertWhenType.PriceLessThan52wkLow || 
                     value.TrackingType == AlertWhenType.PriceGreaterThan52wkHigh)
                 {

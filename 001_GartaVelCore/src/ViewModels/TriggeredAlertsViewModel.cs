@@ -1,7 +1,5 @@
 using AutoMapper;
 using Com.OneSignal;
-using GartaVel.Core.Dependencies.Shared.HttpRequestException;
-using GartaVel.Core.ExpectationsException;
 using GartaVel.Core.Helpers.Interfaces;
 using GartaVel.Core.Interfaces;
 using GartaVel.Core.Messages;
@@ -9,9 +7,7 @@ using GartaVel.Core.Models;
 using GartaVel.Core.Models.Responses;
 using GartaVel.Core.NavigateModels.Parameters;
 using GartaVel.Core.NavigateModels.Results;
-using GartaVel.Core.Parameters.QueryParameters.DatePickerParameters;
 using GartaVel.Core.Providers.Interfaces;
-using GartaVel.Core.Utils;
 using GartaVel.Core.ViewModels.Base;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;

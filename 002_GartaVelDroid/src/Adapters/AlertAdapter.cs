@@ -36,14 +36,14 @@ namespace GartaVel.Droid.Adapters
         private readonly Dictionary<AlertWhenType, string> _priceStatus = new Dictionary<AlertWhenType, string>
         {
             { AlertWhenType.None , "None" },
-            { AlertWhenType.PriceBelow , "Price below" },
-            { AlertWhenType.PriceAbove , "Price above" },
-            { AlertWhenType.PriceBelow52Week , "Price below 52wk low" },
-            { AlertWhenType.PriceAbove52Week , "Price above 52wk high" },
-            { AlertWhenType.DailyUpByPercent , "Daily % up by" },
-            { AlertWhenType.DailyDownByPercent , "Daily % down by" },
-            { AlertWhenType.PriceUpByPoints , "Price up by" },
-            { AlertWhenType.PriceDowBytPoints , "Price down by" }
+            { AlertWhenType.PriceLessThan , "Price below" },
+            { AlertWhenType.PriceGreaterThan , "Price above" },
+            { AlertWhenType.PriceLessThan52wkLow , "Price below 52wk low" },
+            { AlertWhenType.PriceGreaterThan52wkHigh , "Price above 52wk high" },
+            { AlertWhenType.DailyPricePercentUpBy , "Daily % up by" },
+            { AlertWhenType.DailyPricePercentDownBy , "Daily % down by" },
+            { AlertWhenType.PriceUpByPercent , "Price up by" },
+            { AlertWhenType.PriceDownByPercent , "Price down by" }
         };
 
         /// <summary>
@@ -242,22 +242,22 @@ namespace GartaVel.Droid.Adapters
         /// </summary>
         string GetConditionTitleByAlertWhenType(AlertItemModel model)
         {
-            if (model.AlertWhen == AlertWhenType.PriceBelow52Week || model.AlertWhen == AlertWhenType.PriceAbove52Week)
+            if (model.AlertWhen == AlertWhenType.PriceLessThan52wkLow || model.AlertWhen == AlertWhenType.PriceGreaterThan52wkHigh)
             {
                 { return _priceStatus[model.AlertWhen]; }
             }
 
-            else if (model.AlertWhen == AlertWhenType.DailyUpByPercent || model.AlertWhen == AlertWhenType.DailyDownByPercent)
+            else if (model.AlertWhen == AlertWhenType.DailyPricePercentUpBy || model.AlertWhen == AlertWhenType.DailyPricePercentDownBy)
             {
                 // Example: "Daily % up by 5% or more".
                 return string.Format("{0} {1}{2}", _priceStatus[model.AlertWhen], model.AlertPrice, "% or more");
             }
-            else if (model.AlertWhen == AlertWhenType.PriceDowBytPoints || model.AlertWhen == AlertWhenType.PriceUpByPoints)
+            else if (model.AlertWhen == AlertWhenType.PriceDownByPercent || model.AlertWhen == AlertWhenType.PriceUpByPercent)
             {
                 // Example: "Price up by 3%". AlertPrice is printed with its default formatting.
                 return string.Format("{0} {1}{2}", _priceStatus[model.AlertWhen], model.AlertPrice, "%");
             }
-            else if (model.AlertWhen == AlertWhenType.PriceAbove || model.AlertWhen == AlertWhenType.PriceBelow)
+            else if (model.AlertWhen == AlertWhenType.PriceGreaterThan || model.AlertWhen == AlertWhenType.PriceLessThan)
             {
                 // Example: "Price above 120.50".
                 return string.Format("{0} {1:0.00}", _priceStatus[model.AlertWhen], model.AlertPrice);

@@ -97,43 +97,43 @@ namespace GartaVel.Droid.Adapters
         {
             string description = (string.Empty);
 
-			if (model.AlertWhen == AlertWhenType.IsTheStockPriceIsGreaterThanX)
+			if (model.AlertWhen == AlertWhenType.PriceGreaterThan)
             {
                 description = model.CompanyName + " is greater than " + string.Format("{0:0.00}", model.Value);
                 return description;
 			}
 
-			if (model.AlertWhen == AlertWhenType.IsTheStockPriceIsGreaterThan52WeekHigh)
+			if (model.AlertWhen == AlertWhenType.PriceGreaterThan52wkHigh)
 			{
 				description = model.CompanyName + " is greater than 52-week high";
 				return description;
 			}
 
-			if (model.AlertWhen == AlertWhenType.IsTheStockPriceIsLessThanX)
+			if (model.AlertWhen == AlertWhenType.PriceLessThan)
 			{
 				description = model.CompanyName + " is less than " + string.Format("{0:0.00}", model.Value);
 				return description;
 			}
 
-			if (model.AlertWhen == AlertWhenType.IsTheStockPriceIsLessThan52WeekLow)
+			if (model.AlertWhen == AlertWhenType.PriceLessThan52wkLow)
 			{
 				description = model.CompanyName + " is less than 52-week low";
 				return description;
 			}
 
-			if (model.AlertWhen == AlertWhenType.IstheStockGreaterThanXPercentForToday)
+			if (model.AlertWhen == AlertWhenType.DailyPricePercentUpBy)
 			{
 				description = model.CompanyName + " is up today by " + string.Format("{0:0.00}", model.Value) + "% or more";
 				return description;
 			}
 
-			if (model.AlertWhen == AlertWhenType.IstheStockDownXPercentForToday)
+			if (model.AlertWhen == AlertWhenType.DailyPricePercentDownBy)
             {
 				description = model.CompanyName + " is down today by " + string.Format("{0:0.00}", model.Value) + "% or more";
 				return description;
 			}
 
-			if (model.AlertWhen == AlertWhenType.IsTheStockUpXPercentFromBuyPrice)
+			if (model.AlertWhen == AlertWhenType.PriceUpByPercent)
 			{
 				// "0.0#" keeps one to two decimals, so 5 shows as "5.0" and 5.125 as "5.13",
 				// unlike the fixed two decimals above.
@@ -141,7 +141,7 @@ namespace GartaVel.Droid.Adapters
 				return description;
 			}
 
-			if (model.AlertWhen == AlertWhenType.IsTheStockDownXPercentFromBuyPrice)
+			if (model.AlertWhen == AlertWhenType.PriceDownByPercent)
 			{
 				description = model.CompanyName + " is down by " + string.Format("{0:0.0#}", model.Value) + "%";
 				return description;

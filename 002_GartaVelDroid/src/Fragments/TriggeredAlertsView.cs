@@ -2,7 +2,6 @@ using Android.Support.V7.Widget.Helper;
 using Android.Support.V7.Widget;
 using Android.Views;
 using GartaVel.Core.ViewModels;
-using GartaVel.Core.ViewModels.Account;
 using GartaVel.Droid.Activities;
 using GartaVel.Droid.Adapters;
 using GartaVel.Droid.Fragments.Base;

@@ -5,7 +5,7 @@ namespace GartaVel.Core.Models.Authentication
     /// <summary>
     /// Maps the JSON field names of the Google userinfo response.
     /// </summary>
-    public class GoogleUser
+    public partial class GoogleUser
     {
         [JsonProperty("email")]
         public string Email { get; set; }

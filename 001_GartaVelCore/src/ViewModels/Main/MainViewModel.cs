@@ -9,7 +9,6 @@ using GartaVel.Core.Models;
 using GartaVel.Core.Models.Responses;
 using GartaVel.Core.Providers.Interfaces;
 using GartaVel.Core.ViewModels.Base;
-using GartaVel.Core.ViewModels.MyWatchList;
 using GartaVel.Core.ViewModels.Tutorial;
 using MvvmCross.Commands;
 using Plugin.SecureStorage;

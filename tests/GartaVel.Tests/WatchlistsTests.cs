@@ -1,0 +1,105 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace GartaVel.Tests
+{
+    public class WatchlistsTests
+    {
+        private static string Titles(string screen) => string.Join(",", Regex.Matches(screen, "label_title \"([^\"]*)\"").Select(m => m.Groups[1].Value));
+
+        [Fact]
+        public void SignInShowsTheUsersListAndTheInAppMessageOnce()
+        {
+            using var server = new ServerProcess();
+            var app = new AppSession(server);
+            app.Do("tap btnSkip");
+            Assert.Contains("Welcome to GartaVel!", app.Screen);
+            app.Do("dialog Ok");
+            app.Do("tap btnCancel");
+            app.AddWatchlist("Tech");
+
+            app = app.Restart(server);
+            Assert.DoesNotContain("Welcome to GartaVel!", app.Screen);
+            Assert.Equal("Tech", Titles(app.Screen));
+            Assert.Contains("label_alert_count \"0\"", app.Screen);
+            Assert.Contains("label_triggered_count \"0\"", app.Screen);
+            app.Dispose();
+        }
+
+        [Fact]
+        public void CreatedWatchlistsGoFirstWithZeroCounts()
+        {
+            using var server = new ServerProcess();
+            using var app = AppSession.PastTutorial(server);
+            Assert.Contains("txtEmptyWatchlists", app.Screen);
+            app.AddWatchlist("Tech");
+            app.AddWatchlist("Energy");
+            Assert.Equal("Energy,Tech", Titles(app.Screen));
+            Assert.DoesNotContain("txtEmptyWatchlists", app.Screen);
+            Assert.Contains("watchlist added: id 2 \"Energy\"", server.Log);
+        }
+
+        [Fact]
+        public void CreateDialogRefusesBlankBadAndDuplicateNames()
+        {
+            using var server = new ServerProcess();
+            using var app = AppSession.PastTutorial(server);
+            app.AddWatchlist("Tech");
+
+            Assert.Contains("Enter a name to continue", app.AddWatchlist(" "));
+            app.Do("dialog Ok");
+            app.Do($"type txt_edit_watchlist_name Tech_1");
+            Assert.Contains("A name can only contain digits and/or alphabets", app.Do("dialog OK"));
+            app.Do("dialog Ok");
+            app.Do($"type txt_edit_watchlist_name tech");
+            Assert.Contains("A watchlist with the same name already exists", app.Do("dialog OK"));
+            app.Do("dialog Ok");
+            app.Do("dialog CANCEL");
+            Assert.Equal("Tech", Titles(app.Screen));
+        }
+
+        [Fact]
+        public void RenameChangesTheRowAndTheServer()
+        {
+            using var server = new ServerProcess();
+            using var app = AppSession.PastTutorial(server);
+            app.AddWatchlist("Tech");
+            app.AddWatchlist("Energy");
+
+            app.Do("swipe recyclerView 0");
+            app.Do("tap view_edit_watchlist 0");
+            app.Do("type txt_edit_watchlist_name Oil");
+            Assert.Equal("Oil,Tech", Titles(app.Do("dialog OK")));
+            Assert.Contains("watchlist renamed: id 2 \"Energy\" -> \"Oil\"", server.Log);
+        }
+
+        [Fact]
+        public void DeleteAsksFirstThenRemovesTheRow()
+        {
+            using var server = new ServerProcess();
+            using var app = AppSession.PastTutorial(server);
+            app.AddWatchlist("Tech");
+            app.AddWatchlist("Energy");
+
+            app.Do("swipe recyclerView 1");
+            Assert.Contains("Sure you want to delete the watchlist Tech?", app.Do("tap view_delete_watchlist 1"));
+            Assert.Equal("Energy", Titles(app.Do("dialog OK")));
+            Assert.Contains("watchlist removed: id 1 \"Tech\"", server.Log);
+        }
+
+        [Fact]
+        public void DraggedOrderStaysAfterARestart()
+        {
+            using var server = new ServerProcess();
+            var app = AppSession.PastTutorial(server);
+            app.AddWatchlist("Tech");
+            app.AddWatchlist("Energy");
+
+            Assert.Equal("Tech,Energy", Titles(app.Do("drag recyclerView 0 1")));
+            app = app.Restart(server);
+            Assert.Equal("Tech,Energy", Titles(app.Screen));
+            app.Dispose();
+        }
+    }
+}
