@@ -287,7 +287,7 @@ internal static class Program
         if (name != null)
             line.Add(name);
         if (!string.IsNullOrEmpty(text))
-            line.Add($"\"{text}\"");
+            line.Add($"\"{text.Replace("\n", "\\n")}\"");
         if (view is EditText edit && string.IsNullOrEmpty(text))
             line.Add(edit.Hint == null ? "(empty)" : $"(hint: {edit.Hint})");
         if (view is TextView colored && colored.CurrentTextColor != Android.Graphics.Color.Black)
@@ -305,7 +305,7 @@ internal static class Program
         }
         if (!view.Enabled)
             line.Add("(disabled)");
-        if (view is ViewGroup && !(view is RecyclerView) && !Children(view).Any())
+        if (view is ViewGroup && !(view is RecyclerView) && !(view is AdapterView) && !Children(view).Any())
             return;
         if (line.Count > 0 && !(view.Parent is RecyclerView))
             screen.Append(' ', depth * 2).AppendLine(string.Join(" ", line));

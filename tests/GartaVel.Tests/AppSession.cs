@@ -56,6 +56,15 @@ namespace GartaVel.Tests
             File.WriteAllText(DataFile, text.Replace(company.Value, moved));
         }
 
+        /// <summary>
+        /// Sets up data the way the app itself would send it.
+        /// </summary>
+        public void Post(string path, string json)
+        {
+            using var client = new System.Net.Http.HttpClient();
+            client.PostAsync(Address + path, new System.Net.Http.StringContent(json, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+        }
+
         public void Dispose()
         {
             _process.Kill();
@@ -96,6 +105,20 @@ namespace GartaVel.Tests
             app.Do("tap btnCancel");
             Assert.Contains("txtTitle \"Watchlists\"", app.Screen);
             return app;
+        }
+
+        /// <summary>
+        /// Creates an alert on the open watchlist's alerts screen through the new alert screen.
+        /// </summary>
+        public string AddAlert(string search, string condition, string value)
+        {
+            Do("tap btnAddAlert");
+            Do($"type autotext_search {search}");
+            Do("pick autotext_search 0");
+            Do($"pick btn_alert_when {condition}");
+            if (value != null)
+                Do($"type txt_price {value}");
+            return Do("tap btnSave");
         }
 
         /// <summary>
