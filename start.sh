@@ -5,7 +5,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build GartaVel.slnx -v q -nologo >/dev/null
-dotnet stubs/Server/bin/Debug/net10.0/Server.dll >server.log 2>&1 &
+dotnet stubs/Server/bin/Debug/net10.0/Server.dll --DataFile "$PWD/stubs/Server/data.json" >server.log 2>&1 &
 server=$!
 trap 'kill $server' EXIT
 until grep -q "listening" server.log; do sleep 0.2; done

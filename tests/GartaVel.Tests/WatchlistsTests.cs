@@ -89,6 +89,17 @@ namespace GartaVel.Tests
         }
 
         [Fact]
+        public void ACreateTheServerDoesNotAnswerShowsTheNetworkToast()
+        {
+            var server = new ServerProcess();
+            using var app = AppSession.PastTutorial(server);
+            server.Dispose();
+
+            Assert.Contains("toast: Can’t connect to the GartaVel network", app.AddWatchlist("Tech"));
+            Assert.Contains("txtEmptyWatchlists", app.Screen);
+        }
+
+        [Fact]
         public void DraggedOrderStaysAfterARestart()
         {
             using var server = new ServerProcess();

@@ -23,6 +23,7 @@ namespace GartaVel.Droid.Activities
 	[MvxActivityPresentation]
 	[Activity(
 		Label = "GartaVel",
+		MainLauncher = true,
 		Theme = "@style/AppTheme",
 		NoHistory = false,
 		ScreenOrientation = ScreenOrientation.Portrait,

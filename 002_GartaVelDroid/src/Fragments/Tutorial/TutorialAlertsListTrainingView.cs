@@ -5,13 +5,11 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 using GartaVel.Core.ViewModels.Main;
 using GartaVel.Core.ViewModels.Tutorial;
 using GartaVel.Droid.Fragments.Base;
-using GartaVel.Droid.Helpers;
 
 namespace GartaVel.Droid.Fragments.Tutorial
 {
     /// <summary>
-    /// Alerts list step, the last one: a cover fades away to reveal the step, and is gone once the
-    /// fade ends.
+    /// Alerts list step, the last one; its next step ends the tutorial.
     /// </summary>
     [MvxFragmentPresentation(
         typeof(MainViewModel),
@@ -24,20 +22,16 @@ namespace GartaVel.Droid.Fragments.Tutorial
     [Register("GartaVel.Droid.Fragments.Tutorial.TutorialAlertsListTrainingView")]
     public class TutorialAlertsListTrainingView : BaseFragment<TutorialAlertsListTrainingViewModel>
     {
-        private View _viewCover;
-
         protected override int FragmentId => Resource.Layout.TutorialAlertsListTrainingView;
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
             IsBackPresedEnabled = true;
-            _viewCover.Animate().Alpha(0).SetDuration(600).SetListener(new OnAnimationListener(_viewCover, null)).Start();
         }
 
         protected override void InitComponents(View view, Bundle savedInstanceState)
         {
-            _viewCover = view.FindViewById<View>(Resource.Id.view_blur);
         }
     }
 }
