@@ -77,7 +77,6 @@ namespace Android.Content
         public ContentResolver ContentResolver { get; } = new ContentResolver();
         public Java.IO.File FilesDir => new Java.IO.File(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
         public Res.AssetManager Assets { get; } = new Res.AssetManager();
-        public Res.Resources Resources => Res.Resources.System;
 
         public Java.Lang.Object GetSystemService(string name) =>
             name == InputMethodService ? new InputMethodManager() : null;

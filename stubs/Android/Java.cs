@@ -17,10 +17,6 @@ namespace Java.Lang
     {
         private Object[] _array;
 
-        public Object() { }
-
-        public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
-
         public static implicit operator Object(Object[] array) => new Object { _array = array };
 
         public T[] ToArray<T>() => _array.Cast<T>().ToArray();

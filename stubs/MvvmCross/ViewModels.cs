@@ -159,14 +159,14 @@ namespace MvvmCross.ViewModels
     }
 
     /// <summary>
-    /// Watches a task; its exception is kept instead of being thrown.
+    /// Watches a task; a failure is written to the error output instead of being thrown.
     /// </summary>
-    public sealed class MvxNotifyTask : MvxNotifyPropertyChanged
+    public sealed class MvxNotifyTask
     {
         private MvxNotifyTask(Task task)
         {
             Task = task;
-            TaskCompleted = Watch(task);
+            Watch(task);
         }
 
         public static MvxNotifyTask Create(Task task) => new MvxNotifyTask(task);
@@ -174,13 +174,8 @@ namespace MvvmCross.ViewModels
         public static MvxNotifyTask Create(Func<Task> asyncAction) => Create(asyncAction());
 
         public Task Task { get; }
-        public Task TaskCompleted { get; }
-        public bool IsCompleted => Task.IsCompleted;
-        public bool IsNotCompleted => !Task.IsCompleted;
-        public bool IsFaulted => Task.IsFaulted;
-        public Exception Exception => Task.Exception?.InnerException;
 
-        private async Task Watch(Task task)
+        private static async void Watch(Task task)
         {
             try
             {
@@ -190,8 +185,6 @@ namespace MvvmCross.ViewModels
             {
                 Console.Error.WriteLine($"MvxNotifyTask: {ex}");
             }
-            await RaisePropertyChanged(nameof(IsCompleted));
-            await RaisePropertyChanged(nameof(IsNotCompleted));
         }
     }
 
