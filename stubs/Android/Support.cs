@@ -214,6 +214,8 @@ namespace Android.Support.V4.App
                         fragment.View = fragment.OnCreateView(LayoutInflater.From(_activity), container, null);
                         if (fragment.View != null)
                         {
+                            // Nothing is drawn here: of containers stacked over each other, the
+                            // one that got a fragment last is taken to be on top.
                             container.AddView(fragment.View);
                             container.BringToFront();
                         }
