@@ -33,8 +33,6 @@ namespace Android.Content
 
     public class ComponentName : Java.Lang.Object
     {
-        public ComponentName(Type type) => ClassName = type.FullName;
-        public string ClassName { get; }
     }
 
     public interface IServiceConnection
@@ -89,7 +87,7 @@ namespace Android.Content
             var instance = (Service)Activator.CreateInstance(service.ComponentType);
             instance.OnCreate();
             var binder = instance.OnBind(service);
-            Looper.MainLooper.Post(() => connection.OnServiceConnected(new ComponentName(service.ComponentType), binder));
+            Looper.MainLooper.Post(() => connection.OnServiceConnected(new ComponentName(), binder));
             return true;
         }
 

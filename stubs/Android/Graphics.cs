@@ -54,9 +54,7 @@ namespace Android.Graphics
     public class Rect : Java.Lang.Object
     {
         public int Left { get; set; }
-        public int Top { get; set; }
         public int Right { get; set; }
-        public int Bottom { get; set; }
 
         public int Width() => Right - Left;
     }

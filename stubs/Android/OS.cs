@@ -191,12 +191,6 @@ namespace Android.OS
 
         public virtual void HandleMessage(Message msg) { }
 
-        public bool Post(Action action)
-        {
-            _looper.Post(action);
-            return true;
-        }
-
         public Message ObtainMessage(int what, Java.Lang.Object obj) => new Message { What = what, Obj = obj };
 
         public bool SendMessageDelayed(Message msg, long delayMillis)
