@@ -370,33 +370,28 @@ namespace MvvmCross.Binding.Bindings.Target
     }
 
     /// <summary>
-    /// Runs the bound command when the target's event fires.
+    /// Runs the bound command when the target's event (an EventHandler, such as Click) fires.
     /// </summary>
     public class MvxEventCommandTargetBinding : MvxTargetBinding
     {
         private readonly EventInfo _event;
-        private readonly Delegate _handler;
+        private readonly EventHandler _handler;
         private ICommand _command;
 
         public MvxEventCommandTargetBinding(object target, EventInfo targetEvent) : base(target)
         {
             _event = targetEvent;
-            var invoke = targetEvent.EventHandlerType.GetMethod("Invoke").GetParameters();
-            var parameters = invoke.Select(p => Expression.Parameter(p.ParameterType)).ToArray();
-            var call = Expression.Call(Expression.Constant(this), typeof(MvxEventCommandTargetBinding).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance));
-            _handler = Expression.Lambda(targetEvent.EventHandlerType, call, parameters).Compile();
+            _handler = (sender, e) =>
+            {
+                if (_command?.CanExecute(null) == true)
+                    _command.Execute(null);
+            };
             _event.AddEventHandler(target, _handler);
         }
 
         public override Type TargetType => typeof(ICommand);
 
         public override void SetValue(object value) => _command = value as ICommand;
-
-        private void OnEvent()
-        {
-            if (_command?.CanExecute(null) == true)
-                _command.Execute(null);
-        }
 
         protected override void Dispose(bool isDisposing) => _event.RemoveEventHandler(Target, _handler);
     }
