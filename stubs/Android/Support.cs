@@ -141,6 +141,8 @@ namespace Android.Support.V4.App
                     Remove(fragment, false);
                 foreach (var (fragment, containerId) in record.Removed)
                     Add(fragment, containerId, fragment.Tag);
+                foreach (var (parent, order) in record.Stacking)
+                    order.ForEach(parent.BringChildToFront);
             }
             return true;
         }
@@ -148,6 +150,10 @@ namespace Android.Support.V4.App
         internal void Execute(FragmentTransaction transaction)
         {
             var record = transaction.AddedToBackStack ? new BackStackRecord(transaction.BackStackName, _backStack.Count) : null;
+            // A pop gives back the stacking of the containers that held before this transaction.
+            if (record != null)
+                foreach (var parent in transaction.Ops.Select(op => _activity.FindViewById<View>(op.Remove ? op.Fragment.ContainerId : op.ContainerId)?.Parent).Where(p => p != null).Distinct())
+                    record.Stacking.Add((parent, Enumerable.Range(0, parent.ChildCount).Select(parent.GetChildAt).ToList()));
             foreach (var op in transaction.Ops)
             {
                 var removed = op.Remove ? new[] { op.Fragment } : op.Replace ? _added.Where(f => f.ContainerId == op.ContainerId).ToArray() : new Fragment[0];
@@ -269,6 +275,7 @@ namespace Android.Support.V4.App
             public int Id { get; }
             public List<Fragment> Added { get; } = new List<Fragment>();
             public List<(Fragment, int)> Removed { get; } = new List<(Fragment, int)>();
+            public List<(ViewGroup, List<View>)> Stacking { get; } = new List<(ViewGroup, List<View>)>();
         }
     }
 }

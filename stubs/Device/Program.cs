@@ -218,7 +218,7 @@ internal static class Program
 
     /// <summary>
     /// The views a user sees: visible ones; of the fragment containers stacked over each other
-    /// only the one changed last; the drawer instead of the content while it is open.
+    /// only the one in front; the drawer instead of the content while it is open.
     /// </summary>
     private static IEnumerable<View> Visible(View view) => Children(view).SelectMany(child => new[] { child }.Concat(Visible(child))).Prepend(view).Distinct();
 

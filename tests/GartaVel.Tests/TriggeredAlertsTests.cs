@@ -67,7 +67,7 @@ namespace GartaVel.Tests
         }
 
         [Fact]
-        public void DetailsOpensTheWatchlistsAlerts()
+        public void DetailsOpensTheWatchlistsAlertsAndBackReturnsToTheTriggeredAlerts()
         {
             using var server = new ServerProcess();
             using var app = WithATriggeredAlert(server);
@@ -78,6 +78,13 @@ namespace GartaVel.Tests
             Assert.Contains("txtTitle \"Tech\"", app.Screen);
             Assert.Contains("Alert: Price above 195.00", app.Screen);
             Assert.Contains("Alert: Price below 400.00", app.Screen);
+
+            Assert.Contains("txtTitle \"Triggered Alerts\"", app.Do("tap btnBack"));
+            app.Do("tap back_pannelbanner");
+            Assert.Contains("txtTitle \"Watchlists\"", app.Screen);
+            Assert.Contains("label_alert_count \"2\"", app.Screen);
+            app.Do("push");
+            Assert.Contains("txtTitle \"Triggered Alerts\"", app.Do("open-push"));
         }
     }
 }
