@@ -152,7 +152,7 @@ namespace Android.Support.V4.App
             var record = transaction.AddedToBackStack ? new BackStackRecord(transaction.BackStackName, _backStack.Count) : null;
             // A pop gives back the stacking of the containers that held before this transaction.
             if (record != null)
-                foreach (var parent in transaction.Ops.Select(op => _activity.FindViewById<View>(op.Remove ? op.Fragment.ContainerId : op.ContainerId)?.Parent).Where(p => p != null).Distinct())
+                foreach (var parent in transaction.Ops.Select(op => _activity.FindViewById<View>(op.ContainerId)?.Parent).Where(p => p != null).Distinct())
                     record.Stacking.Add((parent, Enumerable.Range(0, parent.ChildCount).Select(parent.GetChildAt).ToList()));
             foreach (var op in transaction.Ops)
             {
@@ -301,12 +301,10 @@ namespace Android.Support.V4.Widget
         public DrawerLayout(Context context) : base(context) { }
         public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public int DrawerLockMode { get; private set; }
-
         public bool IsDrawerOpen(int gravity) => _open;
         public void OpenDrawer(int gravity) => _open = true;
         public void CloseDrawers() => _open = false;
-        public void SetDrawerLockMode(int lockMode) => DrawerLockMode = lockMode;
+        public void SetDrawerLockMode(int lockMode) { }
     }
 }
 
@@ -347,14 +345,12 @@ namespace Android.Support.Constraints
     }
 
     /// <summary>
-    /// Keeps the widths set on it; nothing is laid out.
+    /// Nothing is laid out.
     /// </summary>
     public class ConstraintSet : Java.Lang.Object
     {
-        public Dictionary<int, int> Widths { get; } = new Dictionary<int, int>();
-
         public void Clone(ConstraintLayout layout) { }
-        public void ConstrainWidth(int viewId, int width) => Widths[viewId] = width;
+        public void ConstrainWidth(int viewId, int width) { }
         public void ApplyTo(ConstraintLayout layout) { }
     }
 }

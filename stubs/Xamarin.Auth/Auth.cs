@@ -8,8 +8,6 @@ namespace Xamarin.Auth
 {
     public class Account
     {
-        public string Username { get; set; }
-        public Dictionary<string, string> Properties { get; } = new Dictionary<string, string>();
     }
 
     public class AuthenticatorCompletedEventArgs : EventArgs
