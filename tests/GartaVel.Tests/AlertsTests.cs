@@ -64,7 +64,7 @@ namespace GartaVel.Tests
             app.Do("type txt_price 200");
 
             Assert.Contains("Alert: Price above 200.00", app.Do("tap btnSave"));
-            Assert.Contains("alert added: id 1 AAPL when 2 value 200", server.Log);
+            server.AssertLogged("alert added: id 1 AAPL when 2 value 200");
             Assert.Contains("label_alert_count \"1\"", app.Do("back"));
         }
 
@@ -98,7 +98,7 @@ namespace GartaVel.Tests
             Assert.Contains("txtCompanyName \"AAPL\"", app.Screen);
             app.Do("type edt_alert_price 210");
             Assert.Contains("Alert: Price above 210.00", app.Do("tap btnSave"));
-            Assert.Contains("alert updated: id 1 AAPL when 2 value 210", server.Log);
+            server.AssertLogged("alert updated: id 1 AAPL when 2 value 210");
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace GartaVel.Tests
@@ -43,6 +44,17 @@ namespace GartaVel.Tests
         public string Log
         {
             get { lock (_log) return string.Join("\n", _log); }
+        }
+
+        /// <summary>
+        /// The server's output is read on another thread, so a line it wrote before answering can
+        /// still be on its way when the screen that answer made is read: the line is waited for a
+        /// few seconds before the check.
+        /// </summary>
+        public void AssertLogged(string line)
+        {
+            SpinWait.SpinUntil(() => Log.Contains(line), TimeSpan.FromSeconds(5));
+            Assert.Contains(line, Log);
         }
 
         /// <summary>

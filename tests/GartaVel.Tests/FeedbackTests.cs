@@ -20,7 +20,7 @@ namespace GartaVel.Tests
             app.Do("dialog Ok");
             app.Do("type edtUserEmail a.b@mail.com");
             Assert.Contains("dialog: Your feedback counts !", app.Do("tap btnSubmit"));
-            Assert.Contains("feedback stored: user 1 type 2 \"Dark mode please\" email a.b@mail.com", server.Log);
+            server.AssertLogged("feedback stored: user 1 type 2 \"Dark mode please\" email a.b@mail.com");
             Assert.Contains("txtTitle \"Watchlists\"", app.Do("dialog Ok"));
         }
     }

@@ -14,7 +14,7 @@ namespace GartaVel.Tests
             Assert.Contains("viewStarFour [rate_star_unselected]", app.Screen);
 
             app.Do("tap viewStarFour");
-            Assert.Contains("app rating stored: user 1 rating 4", server.Log);
+            server.AssertLogged("app rating stored: user 1 rating 4");
             Assert.Contains("browser: https://play.google.com/store/apps/details?id=com.gartavel.droid", app.Screen);
             Assert.DoesNotContain("viewStarFour", app.Screen);
             Assert.Contains("txtTitle \"Watchlists\"", app.Screen);

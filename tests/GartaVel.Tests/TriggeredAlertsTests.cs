@@ -43,7 +43,7 @@ namespace GartaVel.Tests
             using var app = WithATriggeredAlert(server);
             app.Do("push");
             Assert.Contains("label_stock_symbol \"AAPL\"", app.Do("tap viewNotification"));
-            Assert.Contains("alerts marked viewed: [1]", server.Log);
+            server.AssertLogged("alerts marked viewed: [1]");
 
             app.Do("tap back_pannelbanner");
             Assert.DoesNotContain("txtNotificationCount", app.Screen);
@@ -59,7 +59,7 @@ namespace GartaVel.Tests
             app.Do("tap viewNotification");
             app.Do("swipe recycler 0");
             Assert.Contains("txtEmptyTriggeredAlerts", app.Do("tap image_delete_criteria 0"));
-            Assert.Contains("alert removed: id 1 AAPL", server.Log);
+            server.AssertLogged("alert removed: id 1 AAPL");
 
             app.Do("tap back_pannelbanner");
             Assert.Contains("label_alert_count \"1\"", app.Screen);

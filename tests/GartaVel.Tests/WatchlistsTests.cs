@@ -37,7 +37,7 @@ namespace GartaVel.Tests
             app.AddWatchlist("Energy");
             Assert.Equal("Energy,Tech", Titles(app.Screen));
             Assert.DoesNotContain("txtEmptyWatchlists", app.Screen);
-            Assert.Contains("watchlist added: id 2 \"Energy\"", server.Log);
+            server.AssertLogged("watchlist added: id 2 \"Energy\"");
         }
 
         [Fact]
@@ -71,7 +71,7 @@ namespace GartaVel.Tests
             app.Do("tap view_edit_watchlist 0");
             app.Do("type txt_edit_watchlist_name Oil");
             Assert.Equal("Oil,Tech", Titles(app.Do("dialog OK")));
-            Assert.Contains("watchlist renamed: id 2 \"Energy\" -> \"Oil\"", server.Log);
+            server.AssertLogged("watchlist renamed: id 2 \"Energy\" -> \"Oil\"");
         }
 
         [Fact]
@@ -85,7 +85,7 @@ namespace GartaVel.Tests
             app.Do("swipe recyclerView 1");
             Assert.Contains("Sure you want to delete the watchlist Tech?", app.Do("tap view_delete_watchlist 1"));
             Assert.Equal("Energy", Titles(app.Do("dialog OK")));
-            Assert.Contains("watchlist removed: id 1 \"Tech\"", server.Log);
+            server.AssertLogged("watchlist removed: id 1 \"Tech\"");
         }
 
         [Fact]
