@@ -50,9 +50,9 @@ namespace GartaVel.Core
             Mvx.IoCProvider.RegisterType<IGoogleAuthenticatorService, GoogleAuthenticatorService>();
 
             // Shared state: the push service and the triggered alerts screen share the current
-            // view model. The repository is made now, so its table exists before the first query.
+            // view model.
             Mvx.IoCProvider.LazyConstructAndRegisterSingleton<INavigationHelper, NavigationHelper>();
-            Mvx.IoCProvider.ConstructAndRegisterSingleton<IWatchListsRepository, WatchListsRepository>();
+            Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IWatchListsRepository, WatchListsRepository>();
             Mvx.IoCProvider.RegisterSingleton(CreateMapper());
 
             // Push handling starts in the service's constructor, so it is created at start.

@@ -91,6 +91,11 @@ namespace Android.Content
             return true;
         }
 
+        /// <summary>
+        /// Releases a binding; as on Android, the connection hears nothing of it.
+        /// </summary>
+        public void UnbindService(IServiceConnection connection) { }
+
         public virtual void StartActivity(Intent intent) => ActivityStarted?.Invoke(intent.Action, intent.Data?.ToString());
     }
 }

@@ -205,13 +205,18 @@ namespace Android.Widget
         /// </summary>
         public event Action DataSetChanged;
 
+        /// <summary>
+        /// Called when the adapter's data is no longer valid.
+        /// </summary>
+        public event Action DataSetInvalidated;
+
         public abstract int Count { get; }
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
         public virtual bool IsEnabled(int position) => true;
         public void NotifyDataSetChanged() => DataSetChanged?.Invoke();
-        public void NotifyDataSetInvalidated() => DataSetChanged?.Invoke();
+        public void NotifyDataSetInvalidated() => DataSetInvalidated?.Invoke();
         internal virtual object ItemAt(int position) => null;
     }
 
@@ -310,8 +315,8 @@ namespace Android.Widget
 
     /// <summary>
     /// Typing filters through the adapter once Threshold characters are there; the suggestions
-    /// show while the adapter has rows, and picking one writes its text and calls the item click
-    /// listener.
+    /// show while the adapter has rows and close when its data is invalidated, and picking one
+    /// writes its text and calls the item click listener.
     /// </summary>
     [Register("android/widget/AutoCompleteTextView")]
     public class AutoCompleteTextView : EditText
@@ -336,10 +341,16 @@ namespace Android.Widget
             set
             {
                 if (_adapter is BaseAdapter old)
+                {
                     old.DataSetChanged -= OnDataSetChanged;
+                    old.DataSetInvalidated -= OnDataSetInvalidated;
+                }
                 _adapter = value;
                 if (_adapter is BaseAdapter adapter)
+                {
                     adapter.DataSetChanged += OnDataSetChanged;
+                    adapter.DataSetInvalidated += OnDataSetInvalidated;
+                }
             }
         }
 
@@ -375,5 +386,7 @@ namespace Android.Widget
         }
 
         private void OnDataSetChanged() => IsPopupShowing = _adapter.Count > 0 && Length() >= Threshold;
+
+        private void OnDataSetInvalidated() => IsPopupShowing = false;
     }
 }

@@ -51,6 +51,43 @@ namespace GartaVel.Tests
         }
 
         [Fact]
+        public void ASortTheServerDoesNotAnswerKeepsTheRowsAndShowsTheNetworkToast()
+        {
+            var server = new ServerProcess();
+            using var app = OpenNewWatchlist(server);
+            app.AddAlert("app", "Price rises above", "200");
+            server.Dispose();
+
+            app.Do("tap viewSortAlertItems");
+            Assert.Contains("toast: Can’t connect to the GartaVel network", app.Do("menu action_select_sort_reverse_alfabetical"));
+            Assert.Equal("AAPL", Symbols(app.Screen));
+        }
+
+        [Fact]
+        public void SearchSendsTheWholeText()
+        {
+            using var server = new ServerProcess();
+            using var app = OpenNewWatchlist(server);
+            app.Do("tap btnAddAlert");
+            Assert.Contains("suggestion 0: SPY SPDR S&P 500 ETF Trust", app.Do("type autotext_search S&P"));
+            Assert.DoesNotContain("suggestion 1", app.Screen);
+        }
+
+        [Fact]
+        public void ADotTypedAfterTheDecimalsUnderACommaLocaleIsRefusedAlone()
+        {
+            using var server = new ServerProcess();
+            using var app = AppSession.PastTutorial(server, "de_DE.UTF-8");
+            app.AddWatchlist("Tech");
+            app.Do("tap recyclerView 0");
+            app.Do("tap btnAddAlert");
+            app.Do("type autotext_search app");
+            app.Do("pick autotext_search 0");
+            app.Do("pick btn_alert_when Price rises above");
+            Assert.Contains("txt_price \"12,5\"", app.Do("type txt_price 12,5."));
+        }
+
+        [Fact]
         public void NewAlertSavesWithItsQuoteAndTheWatchlistCountFollows()
         {
             using var server = new ServerProcess();
@@ -62,8 +99,10 @@ namespace GartaVel.Tests
             Assert.Contains("txtChange \"+1.60\" color #1fc12a", app.Screen);
             app.Do("pick btn_alert_when Price rises above");
             app.Do("type txt_price 200");
+            server.SetPrice("AAPL", 160.14);
 
             Assert.Contains("Alert: Price above 200.00", app.Do("tap btnSave"));
+            Assert.Contains("label_alert_details_alert_title \"AAPL\\n160.14 -28.76 (-15.22%)\"", app.Screen);
             server.AssertLogged("alert added: id 1 AAPL when 2 value 200");
             Assert.Contains("label_alert_count \"1\"", app.Do("back"));
         }

@@ -77,6 +77,12 @@ namespace GartaVel.Tests
             client.PostAsync(Address + path, new System.Net.Http.StringContent(json, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
         }
 
+        public void Get(string path)
+        {
+            using var client = new System.Net.Http.HttpClient();
+            client.GetAsync(Address + path).Result.EnsureSuccessStatusCode();
+        }
+
         public void Dispose()
         {
             _process.Kill();
@@ -93,10 +99,13 @@ namespace GartaVel.Tests
         private readonly Process _process;
         private readonly StringBuilder _errors = new StringBuilder();
 
-        public AppSession(ServerProcess server, string deviceFolder = null)
+        /// <summary>
+        /// language, such as de_DE.UTF-8, is the device's locale; by default the machine's.
+        /// </summary>
+        public AppSession(ServerProcess server, string deviceFolder = null, string language = null)
         {
             DeviceFolder = deviceFolder ?? Directory.CreateTempSubdirectory("gartavel-device").FullName;
-            _process = Paths.Start("Device", $"--server {server.Address} --data {DeviceFolder}");
+            _process = Paths.Start("Device", $"--server {server.Address} --data {DeviceFolder}", language);
             _process.ErrorDataReceived += (s, e) => { lock (_errors) _errors.AppendLine(e.Data); };
             _process.BeginErrorReadLine();
             Screen = ReadScreen();
@@ -109,9 +118,9 @@ namespace GartaVel.Tests
         /// A new user's first start, past the tutorial (skipped), the in-app message and the rating
         /// popup (cancelled): the watchlists screen.
         /// </summary>
-        public static AppSession PastTutorial(ServerProcess server)
+        public static AppSession PastTutorial(ServerProcess server, string language = null)
         {
-            var app = new AppSession(server);
+            var app = new AppSession(server, null, language);
             app.Do("tap btnSkip");
             app.Do("dialog Ok");
             app.Do("tap btnCancel");
@@ -190,13 +199,19 @@ namespace GartaVel.Tests
 
         public static string Output(string stub) => Path.Combine(Root, "stubs", stub, "bin", Configuration, "net10.0");
 
-        public static Process Start(string stub, string arguments) => Process.Start(new ProcessStartInfo("dotnet", $"{Path.Combine(Output(stub), stub + ".dll")} {arguments}")
+        public static Process Start(string stub, string arguments, string language = null)
         {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-            UseShellExecute = false
-        });
+            var start = new ProcessStartInfo("dotnet", $"{Path.Combine(Output(stub), stub + ".dll")} {arguments}")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            if (language != null)
+                start.Environment["LANG"] = language;
+            return Process.Start(start);
+        }
 
         public static void WaitFor(Func<bool> condition, string what)
         {

@@ -18,9 +18,9 @@ namespace GartaVel.Tests
             app.Do("type edtUserEmail bad@");
             Assert.Contains("The email should be in the correct format", app.Do("tap btnSubmit"));
             app.Do("dialog Ok");
-            app.Do("type edtUserEmail a.b@mail.com");
+            app.Do("type edtUserEmail Ann.Lee@Mail.Example.travel");
             Assert.Contains("dialog: Your feedback counts !", app.Do("tap btnSubmit"));
-            server.AssertLogged("feedback stored: user 1 type 2 \"Dark mode please\" email a.b@mail.com");
+            server.AssertLogged("feedback stored: user 1 type 2 \"Dark mode please\" email Ann.Lee@Mail.Example.travel");
             Assert.Contains("txtTitle \"Watchlists\"", app.Do("dialog Ok"));
         }
     }

@@ -86,5 +86,19 @@ namespace GartaVel.Tests
             app.Do("push");
             Assert.Contains("txtTitle \"Triggered Alerts\"", app.Do("open-push"));
         }
+
+        [Fact]
+        public void DetailsOfAnAlertRemovedMeanwhileShowsTheWatchlistsAlerts()
+        {
+            using var server = new ServerProcess();
+            using var app = WithATriggeredAlert(server);
+            app.Do("push");
+            app.Do("tap viewNotification");
+            server.Get("/api/Alert/Remove?id=1");
+            app.Do("swipe recycler 0");
+
+            Assert.Contains("Alert: Price below 400.00", app.Do("tap image_show_detail_criteria 0"));
+            Assert.DoesNotContain("progressBusy", app.Screen);
+        }
     }
 }

@@ -89,6 +89,38 @@ namespace GartaVel.Tests
         }
 
         [Fact]
+        public void TheNextPageAfterACreateStartsAfterTheLoadedRows()
+        {
+            using var server = new ServerProcess();
+            var app = AppSession.PastTutorial(server);
+            foreach (var number in Enumerable.Range(1, 11))
+                server.Post("/api/Watchlist/Add", $"{{\"title\":\"W{number}\",\"userId\":1}}");
+            app = app.Restart(server);
+            app.AddWatchlist("Tech");
+
+            Assert.Contains("(12 rows", app.Do("scroll recyclerView"));
+            Assert.EndsWith(",W2,W1", Titles(app.Do("scroll recyclerView")));
+            app.Dispose();
+        }
+
+        [Fact]
+        public void RowsTapAgainAfterTwoWereLeftOpenAndTheLastOneDeleted()
+        {
+            using var server = new ServerProcess();
+            using var app = AppSession.PastTutorial(server);
+            app.AddWatchlist("Tech");
+            app.AddWatchlist("Energy");
+
+            // The drag moves the open row, so the next swipe leaves two rows open.
+            app.Do("swipe recyclerView 1");
+            app.Do("drag recyclerView 0 1");
+            app.Do("swipe recyclerView 1");
+            app.Do("tap view_delete_watchlist 1");
+            Assert.Equal("Tech", Titles(app.Do("dialog OK")));
+            Assert.Contains("txtTitle \"Tech\"", app.Do("tap recyclerView 0"));
+        }
+
+        [Fact]
         public void ACreateTheServerDoesNotAnswerShowsTheNetworkToast()
         {
             var server = new ServerProcess();

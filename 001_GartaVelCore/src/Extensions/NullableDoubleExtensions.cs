@@ -14,7 +14,7 @@ namespace GartaVel.Core.Extensions
                 return value;
 
             var powerOfTen = Convert.ToDouble(Math.Pow(10, decimalPlaces));
-            return Math.Truncate(value.Value * powerOfTen) / powerOfTen;
+            return Math.Truncate(Math.Round(value.Value * powerOfTen, 6)) / powerOfTen;
         }
     }
 }

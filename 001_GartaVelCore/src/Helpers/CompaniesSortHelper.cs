@@ -32,8 +32,8 @@ namespace GartaVel.Core.Helpers
                 query = query.Remove(0, spaceCounter);
 
             var takeCounter = 20;
-            // The query is not lower-cased, so an upper-case query never matches the lower-cased
-            // symbols and names.
+            // Lower-cased like the symbols and names it is compared with.
+            query = query.ToLower();
             var companiesFilteredBySymbol = source.Where(x => x.Symbol.ToLower() == query)
                 .Take(takeCounter)
                 .ToList();

@@ -26,10 +26,7 @@ namespace GartaVel.Core.Models
 
         public IMvxCommand DeleteAlertCommand => new MvxCommand(() => { DeleteAlert?.Invoke(this); });
         public IMvxCommand EditOrDetalsAlertCommand => new MvxCommand(() => { EditAlert?.Invoke(this); });
-        /// <summary>
-        /// This command invokes EditAlert, not MarkAsViewed.
-        /// </summary>
-        public IMvxCommand MarkAlertAsViewedCommand => new MvxCommand(() => { EditAlert?.Invoke(this); });
+        public IMvxCommand MarkAlertAsViewedCommand => new MvxCommand(() => { MarkAsViewed?.Invoke(this); });
         public Action<TriggeredAlertItemModel> EditAlert { get; set; }
         public Action<TriggeredAlertItemModel> DeleteAlert { get; set; }
         public Action<TriggeredAlertItemModel> MarkAsViewed { get; set; }

@@ -45,14 +45,10 @@ namespace GartaVel.Core.Providers
         public async Task<IEnumerable<ResponseCompanyNameModel>> GetCompanyNames() =>
             await _httpHelper.Get<IEnumerable<ResponseCompanyNameModel>>($"{ApiEndpoints.ApiEndpoint}/api/Alert/GetCompaniesName");
 
-        /// <summary>
-        /// The query text goes into the URL as it is, without escaping, so characters such as &amp;
-        /// or spaces change the request.
-        /// </summary>
         public async Task<IEnumerable<ResponseCompanyNameModel>> GetCompanyNames(string queryCompanyName) =>
-            await _httpHelper.Get<IEnumerable<ResponseCompanyNameModel>>($"{ApiEndpoints.ApiEndpoint}/api/Alert/GetCompaniesNameFromQuery?queryCompanyName={queryCompanyName}");
+            await _httpHelper.Get<IEnumerable<ResponseCompanyNameModel>>($"{ApiEndpoints.ApiEndpoint}/api/Alert/GetCompaniesNameFromQuery?queryCompanyName={Uri.EscapeDataString(queryCompanyName)}");
 
         public async Task<ResponseCompanyRateInfoModel> GetCompanyRateInfo(string companyName) =>
-            await _httpHelper.Get<ResponseCompanyRateInfoModel>($"{ApiEndpoints.ApiEndpoint}/api/Alert/GetCompanyRateInfo?companyName={companyName}");
+            await _httpHelper.Get<ResponseCompanyRateInfoModel>($"{ApiEndpoints.ApiEndpoint}/api/Alert/GetCompanyRateInfo?companyName={Uri.EscapeDataString(companyName)}");
     }
 }

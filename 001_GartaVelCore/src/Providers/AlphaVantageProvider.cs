@@ -34,9 +34,8 @@ namespace GartaVel.Core.Providers
             // Throws before any request is made when no key is stored.
             var encryptedKey = GetEncriptedKey();
 
-            // Spaces become + so a multi-word search stays one keywords value; other reserved
-            // characters are not escaped.
-            query = query.Replace(" ", "+");
+            // Escaped, so a multi-word search or one with &, # or + stays one keywords value.
+            query = Uri.EscapeDataString(query);
 
             // Despite its name, encryptedKey holds the decrypted key here, and it appears in the
             // request URL.

@@ -20,9 +20,8 @@ namespace GartaVel.Core.Repositories
         {
             string dbPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "DataBase.db3");
             db = new SQLiteAsyncConnection(dbPath);
-            // Not awaited, so a query made straight after construction can run before the table
-            // exists.
-            db.CreateTableAsync<T>();
+            // Waited for, so a query made straight after construction finds the table.
+            db.CreateTableAsync<T>().Wait();
         }
 
         public AsyncTableQuery<T> AsQueryable() => db.Table<T>();

@@ -133,10 +133,10 @@ namespace GartaVel.Core.ViewModels
 
                     // Load alerts list again
                     var alertModelList = await GetAlerts(WatchListSettings.Id, WatchListSettings.SortTypeAlertItems, Configuration.CountTakeItems, 0);
-                    // On a failed reload _isCreatingAlert stays true, so LoadMore keeps ignoring
-                    // requests until a later add resets it.
+                    // A failed reload clears the flag too, so that paging can resume.
                     if (alertModelList == null)
                     {
+                        _isCreatingAlert = false;
                         return;
                     }
 
@@ -187,6 +187,7 @@ namespace GartaVel.Core.ViewModels
             }
 
             Title = parameter.Title;
+            _watchlistId = parameter.WatchId;
             WatchListSettings.Id = parameter.WatchId;
             _alertId = parameter.AlertId;
 
@@ -337,6 +338,11 @@ namespace GartaVel.Core.ViewModels
             // the next visit.
             WatchListSettings.SortTypeAlertItems = SortTypeAlertItemsEnum.Alphabetical;
             var alertModelList = await GetAlerts(WatchListSettings.Id, WatchListSettings.SortTypeAlertItems, Configuration.CountTakeItems, 0);
+            if (alertModelList == null)
+            {
+                return;
+            }
+
             AlertDetailsItemModels?.Clear();
             AlertDetailsItemModels?.AddRange(alertModelList);
             OnScrollToTopList();
@@ -347,6 +353,11 @@ namespace GartaVel.Core.ViewModels
         {
             WatchListSettings.SortTypeAlertItems = SortTypeAlertItemsEnum.ReverseAlphabetical;
             var alertModelList = await GetAlerts(WatchListSettings.Id, WatchListSettings.SortTypeAlertItems, Configuration.CountTakeItems, 0);
+            if (alertModelList == null)
+            {
+                return;
+            }
+
             AlertDetailsItemModels?.Clear();
             AlertDetailsItemModels?.AddRange(alertModelList);
             OnScrollToTopList();
@@ -357,6 +368,11 @@ namespace GartaVel.Core.ViewModels
         {
             WatchListSettings.SortTypeAlertItems = SortTypeAlertItemsEnum.Higth_LowVariance;
             var alertModelList = await GetAlerts(WatchListSettings.Id, WatchListSettings.SortTypeAlertItems, Configuration.CountTakeItems, 0);
+            if (alertModelList == null)
+            {
+                return;
+            }
+
             AlertDetailsItemModels?.Clear();
             AlertDetailsItemModels?.AddRange(alertModelList);
             OnScrollToTopList();
@@ -367,6 +383,11 @@ namespace GartaVel.Core.ViewModels
         {
             WatchListSettings.SortTypeAlertItems = SortTypeAlertItemsEnum.Low_HigthVariance;
             var alertModelList = await GetAlerts(WatchListSettings.Id, WatchListSettings.SortTypeAlertItems, Configuration.CountTakeItems, 0);
+            if (alertModelList == null)
+            {
+                return;
+            }
+
             AlertDetailsItemModels?.Clear();
             AlertDetailsItemModels?.AddRange(alertModelList);
             OnScrollToTopList();
@@ -436,7 +457,9 @@ namespace GartaVel.Core.ViewModels
                 return;
             }
 
-            var result = await Execute(() => _alertsProvider.RemoveAlert(_deleteModel.Id));
+            // Kept apart, so a second delete confirmed before this one's answer does not change it.
+            var deleteModel = _deleteModel;
+            var result = await Execute(() => _alertsProvider.RemoveAlert(deleteModel.Id));
 
             if (result.HasErrors)
             {
@@ -447,7 +470,7 @@ namespace GartaVel.Core.ViewModels
             // The local deletion counters are decremented before the null check on the response,
             // so the paging offsets stay aligned even when no counts come back.
             _countItemsChanged--;
-            if (_deleteModel.IsTriggered)
+            if (deleteModel.IsTriggered)
             {
                 _countTriggeredItemsChanged--;
             }
@@ -464,7 +487,7 @@ namespace GartaVel.Core.ViewModels
 
             // The row is removed only when the server returned fresh counts. Otherwise the list is
             // left as it is.
-            AlertDetailsItemModels.Remove(_deleteModel);
+            AlertDetailsItemModels.Remove(deleteModel);
         }
 
         private async void EditAlert(AlertItemModel model)
@@ -522,10 +545,9 @@ namespace GartaVel.Core.ViewModels
                     IsBusy = true;
                 }
 
-                // The requested offset is shifted by _countItemsChanged so that rows removed
-                // locally do not cause the server to skip alerts. With offset 40 and one deletion
-                // the server is asked for offset 39.
-                var alertModelList = await GetAlerts(watchlistId, WatchListSettings.SortTypeAlertItems, take, offset + _countItemsChanged);
+                // The offset is the number of rows already listed, which local deletions have
+                // already lowered, so the server is asked from there.
+                var alertModelList = await GetAlerts(watchlistId, WatchListSettings.SortTypeAlertItems, take, offset);
                 if (alertModelList == null)
                 {
                     return;
@@ -544,15 +566,16 @@ namespace GartaVel.Core.ViewModels
                 }
 
                 SelectedItem = AlertDetailsItemModels.FirstOrDefault(x => x.Id == _alertId);
-                if (SelectedItem != null)
+                if (SelectedItem != null || alertModelList.Count == 0)
                 {
                     return;
                 }
 
                 // When an alert id was passed in and the alert is not on the loaded pages yet,
-                // this recurses to the next page until the alert is found or GetAlerts returns
-                // null. Only the outermost call has offset 0, so only it sets and clears IsBusy.
-                await LoadAlerts(watchlistId, take, offset + _countItemsChanged + take);
+                // this recurses to the next page until the alert is found, a page comes back
+                // empty or GetAlerts returns null. Only the outermost call has offset 0, so only
+                // it sets and clears IsBusy.
+                await LoadAlerts(watchlistId, take, offset + take);
             }
             finally
             {

@@ -36,6 +36,13 @@ namespace GartaVel.Core.ViewModels
         {
             base.ViewDestroy(viewFinishing);
 
+            // A view recreated without finishing, e.g. on rotation, keeps this view model and its
+            // handlers.
+            if (!viewFinishing)
+            {
+                return;
+            }
+
             // Unsubscribes, so a destroyed view model no longer reacts to sign-in events or
             // navigates.
             _googleAuthenticatorService.OnSuccessLoggedInHandler -= OnSuccesLoggedIn;

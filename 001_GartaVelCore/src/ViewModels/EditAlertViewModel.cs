@@ -126,9 +126,9 @@ namespace GartaVel.Core.ViewModels
                     return;
                 }
 
-                // The first assignment, from ViewAppearing, must keep the stored price rather than
-                // reset it.
-                if (oldValue == null)
+                // The first assignment, from ViewAppearing, and a later one of the same condition
+                // must keep the stored or entered price rather than reset it.
+                if (oldValue == null || oldValue == value)
                 {
                     AlertPriceEnabled = true;
                     return;

@@ -128,7 +128,7 @@ namespace GartaVel.Core.ViewModels
         private void IsValidEmail(string email)
         {
             var isValid = !string.IsNullOrWhiteSpace(email)
-                && Regex.IsMatch(email, @"^[a-zA-Z0-9]+([-._]?[a-zA-Z0-9]+)*@[a-z0-9]+[-]?([-]?[a-z0-9])+[.]([a-z]{2,4})$");
+                && Regex.IsMatch(email, @"^[a-zA-Z0-9]+([-._][a-zA-Z0-9]+)*@([a-zA-Z0-9]+[-]?([-]?[a-zA-Z0-9])+[.])+([a-zA-Z]{2,})$");
 
             IsUserEmailValid = isValid;
         }

@@ -737,10 +737,14 @@ namespace GartaVel.Core.ViewModels
             }
 
             // The collection is replaced, not just cleared, so bindings to CompaniesName receive a
-            // new instance.
+            // new instance. The search ends on a pool thread, so the bound list changes on the main
+            // thread.
             var resultSource = _mapper.Map<System.Collections.Generic.IEnumerable<CompanySearchModel>, System.Collections.Generic.IEnumerable<SelectCompanyItemModel>>(result.Object.Companies).ToList();
-            this.CompaniesName.Clear();
-            CompaniesName = new ObservableCollection<SelectCompanyItemModel>(resultSource);
+            InvokeOnMainThread(() =>
+            {
+                this.CompaniesName.Clear();
+                CompaniesName = new ObservableCollection<SelectCompanyItemModel>(resultSource);
+            });
         }
 
         private void OnSelectCompany(string company)

@@ -228,8 +228,10 @@ namespace GartaVel.Core.ViewModels
         {
             if (_deleteModel == null) return;
 
+            // Kept apart, so a second delete before this one's answer does not change it.
+            var deleteModel = _deleteModel;
             var serviceResponse =
-                await Execute(() => _alertsProvider.RemoveAlert(_deleteModel.Id));
+                await Execute(() => _alertsProvider.RemoveAlert(deleteModel.Id));
             if (serviceResponse.HasErrors)
             {
                 _alertService.ShowToast("Can’t connect to the GartaVel network");
@@ -242,13 +244,13 @@ namespace GartaVel.Core.ViewModels
 
             // One counter entry per watchlist: repeated deletions in the same watchlist overwrite
             // its counts with the latest server totals instead of adding a second entry.
-            var findWatchItem = _watchlistsCounters.FirstOrDefault(x => x.WatchlistId == _deleteModel.WatchlistId);
+            var findWatchItem = _watchlistsCounters.FirstOrDefault(x => x.WatchlistId == deleteModel.WatchlistId);
 
             if(findWatchItem == null)
             {
                 findWatchItem = new NavigateResultTriggeredAlertsModelItem
                 {
-                    WatchlistId = _deleteModel.WatchlistId,
+                    WatchlistId = deleteModel.WatchlistId,
                     AlertsCount = serviceResponse.Object.AlertsCount,
                     TriggeredAlertsCount = serviceResponse.Object.TriggeredAlertsCount
                 };
@@ -263,13 +265,12 @@ namespace GartaVel.Core.ViewModels
 
             // The item leaves the list only after the server confirms removal, so a failed or
             // empty response keeps it visible.
-            TriggeredAlerts.Remove(_deleteModel);
+            TriggeredAlerts.Remove(deleteModel);
         }
 
         /// <summary>
         /// Callback handed to each item. The item is stored in _deleteModel before the shared
-        /// delete runs, so a second tap before the first request finishes replaces the item the
-        /// first call then removes and counts.
+        /// delete runs, which takes it from there before its request.
         /// </summary>
         private async void DeleteAlert(TriggeredAlertItemModel baseModel)
         {

@@ -138,7 +138,7 @@ namespace GartaVel.Core.ViewModels
 
                   var changedIndex = WatchlistItemModels.IndexOf(item);
                   // Assigning the slot raises a Replace notification, which makes the row redraw.
-                  WatchlistItemModels[changedIndex] = model;
+                  WatchlistItemModels[changedIndex] = item;
               });
 
         public IMvxCommand ShowNotificationCommand =>
@@ -407,8 +407,8 @@ namespace GartaVel.Core.ViewModels
                 _alertService.ShowToast("Can’t connect to the GartaVel network");
                 return;
             }
-            // New watchlists go to the top, and the shift counter rises so later page offsets skip
-            // the item the server also moved.
+            // New watchlists go to the top, and the shift counter rises so LoadMore's page
+            // boundary check allows for the extra row.
             WatchlistItemModels.Insert(0, new WatchlistItemModel
             {
                 Id = watchResult.Object,
@@ -428,7 +428,7 @@ namespace GartaVel.Core.ViewModels
 
             if (exitingWatchlist != null)
             {
-                _alertService.ShowAlert("A watchlist with the same name already exists", OnWarninigMessageComplete, null, "Ok");
+                _alertService.ShowAlert("A watchlist with the same name already exists", null, null, "Ok");
                 return;
             }
             _alertService.HideWatchlistAlert();
@@ -444,7 +444,7 @@ namespace GartaVel.Core.ViewModels
 
             var changedIndex = WatchlistItemModels.IndexOf(WatchlistItemModels.FirstOrDefault(x => x.Id == _currentUpdateWatchlistIndex));
 
-            exitingWatchlist = WatchlistItemModels.ElementAt(changedIndex);
+            exitingWatchlist = WatchlistItemModels.ElementAtOrDefault(changedIndex);
 
             if (exitingWatchlist is null) return;
 
@@ -458,7 +458,9 @@ namespace GartaVel.Core.ViewModels
             if (_deleteModel == null)
                 return;
 
-            var result = await Execute(() => _watchlistProvider.DeleteWatchlist(_deleteModel.Id));
+            // Kept apart, so a second delete confirmed before this one's answer does not change it.
+            var deleteModel = _deleteModel;
+            var result = await Execute(() => _watchlistProvider.DeleteWatchlist(deleteModel.Id));
             if (result.HasErrors)
             {
                 _alertService.ShowToast("Can’t connect to the GartaVel network");
@@ -473,7 +475,7 @@ namespace GartaVel.Core.ViewModels
             _countItemsChanged--;
             AlertTriggeredCount = result.Object.NotificationsCount;
             await CrossNotifications.Current.SetBadge(AlertTriggeredCount);
-            WatchlistItemModels.Remove(_deleteModel);
+            WatchlistItemModels.Remove(deleteModel);
         }
 
         public void UpdateWatchlist(WatchlistItemModel model)
@@ -668,10 +670,9 @@ namespace GartaVel.Core.ViewModels
                 if (offset == 0)
                     IsBusy = true;
 
-                // _countItemsChanged is the net number of local creates minus deletes since the
-                // last full refresh. It is added to the offset to account for items that shifted
-                // on the server.
-                var result = await GetWatchlists(take, offset + _countItemsChanged);
+                // The offset is the number of rows already listed, local creates and deletes
+                // included, so the server is asked from there.
+                var result = await GetWatchlists(take, offset);
 
                 if (result is null) return;
 

@@ -64,7 +64,7 @@ namespace GartaVel.Droid.Activities
         protected override void OnResume()
 		{
 			// Background mode is flagged in secure storage: cleared on resume, set on pause.
-			_backgroundServiceConnection?.Binder?.Locked();
+			_backgroundServiceConnection?.Binder?.Unlocked();
 			CrossSecureStorage.Current.DeleteKey("IsAndroidBackgroundMode");
 			base.OnResume();
 		}
@@ -118,9 +118,16 @@ namespace GartaVel.Droid.Activities
             }
 
             var lastViewPresented = this.SupportFragmentManager.Fragments.LastOrDefault() as MvxFragment;
-            (lastViewPresented.ViewModel as Core.ViewModels.Base.BaseViewModel).BackCommand?.Execute();
+            (lastViewPresented?.ViewModel as Core.ViewModels.Base.BaseViewModel)?.BackCommand?.Execute();
 		}
 		#region Backgrounding support
+		protected override void OnDestroy()
+		{
+			// The binding made in OnCreate is released, so a recreated activity does not add another.
+			ApplicationContext.UnbindService(_backgroundServiceConnection);
+			base.OnDestroy();
+		}
+
 		private void RunBackgroundService()
 		{
 			_backgroundServiceConnection = new BackgroundServiceConnection();

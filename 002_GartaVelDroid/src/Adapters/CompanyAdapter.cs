@@ -264,6 +264,7 @@ namespace GartaVel.Droid.Adapters
                     }
                     
                     _companyAdapter.NotifyDataSetChanged();
+                    return;
                 }
                 _companyAdapter.NotifyDataSetInvalidated();
 

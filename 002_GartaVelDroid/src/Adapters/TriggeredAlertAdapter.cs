@@ -83,9 +83,10 @@ namespace GartaVel.Droid.Adapters
             // Dates are stored as UTC-comparable values and shown in local time; with no date both
             // labels read "N/A".
             viewHolder.LabelDate.Text = !model.DateUpdated.HasValue ? "N/A" : string.Format("{0:MMM dd, yyyy}", model.DateUpdated.Value.ToLocalTime());
-			// Always appends the daylight-saving zone name, even outside daylight time, e.g.
-			// "09:30AM" followed by that name.
-			viewHolder.LabelTime.Text = !model.DateUpdated.HasValue ? "N/A" : string.Format("{0:hh:mmtt} {1} ", model.DateUpdated.Value.ToLocalTime(), TimeZoneInfo.Local.DaylightName);
+			// Appends the zone name in force at that time, e.g. "09:30AM" followed by the
+			// daylight-saving name in summer and the standard name in winter.
+			viewHolder.LabelTime.Text = !model.DateUpdated.HasValue ? "N/A" : string.Format("{0:hh:mmtt} {1} ", model.DateUpdated.Value.ToLocalTime(),
+				TimeZoneInfo.Local.IsDaylightSavingTime(model.DateUpdated.Value.ToLocalTime()) ? TimeZoneInfo.Local.DaylightName : TimeZoneInfo.Local.StandardName);
 			return Task.FromResult(0);
         }
 

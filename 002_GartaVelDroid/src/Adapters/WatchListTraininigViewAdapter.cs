@@ -44,8 +44,9 @@ namespace GartaVel.Droid.Adapters
 			var model = ItemsSource.ElementAt(position);
 
 
-            // Reset first because IsCovering only ever turns the blur on.
+            // Reset first because IsCovering only ever turns the blur on and the arrow off.
             viewHolder.ViewBlur.Visibility = ViewStates.Gone;
+            viewHolder.ViewArrowContainer.Visibility = ViewStates.Visible;
 			viewHolder.LabelTitle.Text = model.Title.Trim();
 
 			if (model.IsCovering)

@@ -27,12 +27,17 @@ namespace GartaVel.Droid.Backgrounding
         }
 
         /// <summary>
-        /// Called on every pause and resume, so the service is locked while the app is in the
-        /// background.
+        /// Called on every pause, and Unlocked on every resume, so the service is locked while the
+        /// app is in the background.
         /// </summary>
         public void Locked()
         {
-            _service.IsLocked = !_service.IsLocked;
+            _service.IsLocked = true;
+        }
+
+        public void Unlocked()
+        {
+            _service.IsLocked = false;
         }
     }
 }

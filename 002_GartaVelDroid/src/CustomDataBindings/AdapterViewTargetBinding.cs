@@ -43,7 +43,9 @@ namespace GartaVel.Droid.CustomDataBindings
             base.Dispose(isDisposing);
             if (!isDisposing)
                 return;
-            Target.SelectedItemHandler -= HandleValueChanged;
+            // The target may be gone already, as SubscribeToEvents allows.
+            if (Target != null)
+                Target.SelectedItemHandler -= HandleValueChanged;
             _subscription?.Dispose();
             _subscription = null;
         }

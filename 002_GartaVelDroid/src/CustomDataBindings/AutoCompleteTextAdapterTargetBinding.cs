@@ -35,7 +35,8 @@ namespace GartaVel.Droid.CustomDataBindings
             base.Dispose(isDisposing);
             if (!isDisposing)
                 return;
-            Target.SelectedItemHandler -= HandleValueChanged;
+            if (Target != null)
+                Target.SelectedItemHandler -= HandleValueChanged;
         }
 
         /// <summary>

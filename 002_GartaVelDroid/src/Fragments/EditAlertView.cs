@@ -57,6 +57,8 @@ namespace GartaVel.Droid.Fragments
         {
             base.OnStart();
             _alertPrice.TextChanged += AlertPriceTextChanged;
+            // The loaded price was set while the handler was off, so the comparisons start from it.
+            _oldCharSequence = _alertPrice.Text;
         }
 
         /// <summary>
@@ -81,7 +83,7 @@ namespace GartaVel.Droid.Fragments
 
         /// <summary>
         /// Keeps the price to up to 7 integer digits and up to 2 decimals, e.g. "1234567,89"; each
-        /// rewrite returns early and the finally block still records the new text.
+        /// rewrite returns early and the finally block still records the field's text.
         /// </summary>
         private void AlertPriceTextChanged(object sender, TextChangedEventArgs e)
         {
@@ -115,9 +117,9 @@ namespace GartaVel.Droid.Fragments
 
                 // When the separator was deleted, the text reverts to the old value cut at its
                 // separator, e.g. old "12.50" now "1250" -> "12", so the decimals do not join the
-                // integer part.
-                if ((_oldCharSequence.Contains('.') == true && e.Text.ToString().Contains('.') == false && _defaultSeparator == '.') ||
-                                (_oldCharSequence.Contains(',') == true && e.Text.ToString().Contains(',') == false && e.Text.ToString().Contains('.') == false && _defaultSeparator == ','))
+                // integer part. Typed text that replaces the separator stays.
+                if (e.AfterCount == 0 && ((_oldCharSequence.Contains('.') == true && e.Text.ToString().Contains('.') == false && _defaultSeparator == '.') ||
+                                (_oldCharSequence.Contains(',') == true && e.Text.ToString().Contains(',') == false && e.Text.ToString().Contains('.') == false && _defaultSeparator == ',')))
                 {
                     SetText(_oldCharSequence.Remove(_oldCharSequence.LastIndexOf(_defaultSeparator), _oldCharSequence.Substring(_oldCharSequence.LastIndexOf(_defaultSeparator)).Count()));
                     _alertPrice.SetSelection(_alertPrice.Length());
@@ -131,11 +133,11 @@ namespace GartaVel.Droid.Fragments
 
                 bool isMatched = System.Text.RegularExpressions.Regex.IsMatch(e.Text.ToString(), regexp);
 
-                // Rejects the change by removing the characters just inserted and placing the
-                // cursor where they began.
+                // Rejects the change by going back to the text before it, which also holds when the
+                // change is the whole text set again above, and placing the cursor where it began.
                 if (!isMatched)
                 {
-                    SetText(_alertPrice.Text.Remove(e.Start, e.AfterCount));
+                    SetText(_oldCharSequence);
                     _alertPrice.SetSelection(e.Start);
                     return;
                 }
@@ -144,11 +146,11 @@ namespace GartaVel.Droid.Fragments
             {
                 if (_defaultSeparator == ',')
                 {
-                    _oldCharSequence = e.Text.ToString().Replace('.', ',');
+                    _oldCharSequence = _alertPrice.Text.Replace('.', ',');
                 }
                 if (_defaultSeparator != ',')
                 {
-                    _oldCharSequence = e.Text.ToString();
+                    _oldCharSequence = _alertPrice.Text;
                 }
             }
         }

@@ -63,6 +63,8 @@ namespace GartaVel.Droid.Fragments
         {
             base.OnStart();
             _alertPrice.TextChanged += OnAlertPriceTextChanged;
+            // The bound text was set while the handler was off, so the comparisons start from it.
+            _oldCharSequence = _alertPrice.Text;
         }
 
         protected override void InitComponents(View view, Android.OS.Bundle savedInstanceState)
@@ -112,8 +114,10 @@ namespace GartaVel.Droid.Fragments
                     _alertPrice.SetSelection(_alertPrice.Text.Length);
                     return;
                 }
-                else if (_oldCharSequence.Contains('.') && !e.Text.ToString().Contains('.') && _defaultSeparator == '.' ||
-                    _oldCharSequence.Contains(',') && !e.Text.ToString().Contains(',') && !e.Text.ToString().Contains('.') && _defaultSeparator == ',')
+                // Only a deletion drops the decimals with the separator; typed text that replaces
+                // the separator stays.
+                else if (e.AfterCount == 0 && (_oldCharSequence.Contains('.') && !e.Text.ToString().Contains('.') && _defaultSeparator == '.' ||
+                    _oldCharSequence.Contains(',') && !e.Text.ToString().Contains(',') && !e.Text.ToString().Contains('.') && _defaultSeparator == ','))
                 {      
                     SetText(_oldCharSequence.Remove(_oldCharSequence.LastIndexOf(_defaultSeparator), _oldCharSequence.Substring(_oldCharSequence.LastIndexOf(_defaultSeparator)).Length));
                     _alertPrice.SetSelection(_alertPrice.Text.Length);
@@ -126,24 +130,24 @@ namespace GartaVel.Droid.Fragments
                 var isMatch = Regex.IsMatch(e.Text.ToString(), pattern);
                 if (!isMatch)
                 {
-                    // Undoes only the characters inserted by this edit (AfterCount at Start) and
-                    // puts the cursor back where the insertion began.
-                    SetText(_alertPrice.Text.Remove(e.Start, e.AfterCount));
+                    // Goes back to the text before this edit, which also holds when the edit is the
+                    // whole text set again above, and puts the cursor where the edit began.
+                    SetText(_oldCharSequence);
                     _alertPrice.SetSelection(e.Start);
                 }
             }
             finally
             {
                 // Runs on every path, including the early returns, so the next change is always
-                // compared with the text this event saw, with '.' stored as ',' under a comma
-                // locale.
+                // compared with the text the field holds after this event, with '.' stored as ','
+                // under a comma locale.
                 if (_defaultSeparator == ',')
                 {
-                    _oldCharSequence = e.Text.ToString().Replace('.', ',');
+                    _oldCharSequence = _alertPrice.Text.Replace('.', ',');
                 }
                 if (_defaultSeparator != ',')
                 {
-                    _oldCharSequence = e.Text.ToString();
+                    _oldCharSequence = _alertPrice.Text;
                 }
             }
         }

@@ -55,7 +55,7 @@ namespace GartaVel.Droid.Implementations
             // A null title marks the dialog as create mode in CreateOrUpdateWatchlistAction.
             _titleWatchlist = null;
 
-            BuildAlert("Create Watchlist");
+            BuildAlert("Create Watchlist", null, cancelAction);
         }
 
         public void ShowAlert(string message, Action<object> okHandler = null, string title = null, string textOk = "Ok")

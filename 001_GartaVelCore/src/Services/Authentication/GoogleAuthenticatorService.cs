@@ -59,23 +59,30 @@ namespace GartaVel.Core.Services.Authentication
 
         /// <summary>
         /// async void: an exception thrown while fetching the profile is not returned to any
-        /// caller.
+        /// caller, so it is caught here and raises the cancel event.
         /// </summary>
         async void OnAuthenticationCompleted(object sender, AuthenticatorCompletedEventArgs e)
         {
             if (e.IsAuthenticated)
             {
-                var request = new OAuth2Request("GET", new Uri("https://www.googleapis.com/oauth2/v2/userinfo"), null, e.Account);
-                var response = await request.GetResponseAsync();
-                // When the response is null, neither event is raised.
-                if (response != null)
+                try
                 {
-                    string userJson = response.GetResponseText();
-                    // The deserialized profile is not passed on; both events are raised with a
-                    // null sender and null args.
-                    GoogleUser googleUser = JsonConvert.DeserializeObject<GoogleUser>(userJson);
+                    var request = new OAuth2Request("GET", new Uri("https://www.googleapis.com/oauth2/v2/userinfo"), null, e.Account);
+                    var response = await request.GetResponseAsync();
+                    // When the response is null, neither event is raised.
+                    if (response != null)
+                    {
+                        string userJson = response.GetResponseText();
+                        // The deserialized profile is not passed on; both events are raised with a
+                        // null sender and null args.
+                        GoogleUser googleUser = JsonConvert.DeserializeObject<GoogleUser>(userJson);
 
-                    OnSuccessLoggedInHandler?.Invoke(null, null);
+                        OnSuccessLoggedInHandler?.Invoke(null, null);
+                    }
+                }
+                catch (Exception)
+                {
+                    OnCancelLoggedInHandler?.Invoke(null, null);
                 }
             }
             else

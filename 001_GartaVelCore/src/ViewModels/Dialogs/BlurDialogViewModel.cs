@@ -20,7 +20,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
 
         public override async void ViewAppearing()
         {
-            base.ViewAppeared();
+            base.ViewAppearing();
             // Subscribes before opening the rating dialog, so a close message sent by that chain
             // is received.
             _mvxSubscriptionToken = _messenger.Subscribe<BlurDialogCloseMessage>(OnClose);

@@ -155,7 +155,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
 
         void IsValidEmail(string email)
         {
-            IsUserEmailValid = Regex.IsMatch(email, @"^[a-zA-Z0-9]+([-._]?[a-zA-Z0-9]+)*@[a-z0-9]+[-]?([-]?[a-z0-9])+[.]([a-z]{2,4})$");
+            IsUserEmailValid = Regex.IsMatch(email, @"^[a-zA-Z0-9]+([-._][a-zA-Z0-9]+)*@([a-zA-Z0-9]+[-]?([-]?[a-zA-Z0-9])+[.])+([a-zA-Z]{2,})$");
         }
 
         private async Task OnSubmit()

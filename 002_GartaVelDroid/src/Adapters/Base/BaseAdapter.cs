@@ -212,17 +212,23 @@ namespace GartaVel.Droid.Adapters.Base
 		}
 
         /// <summary>
-        /// Closes only the row swiped last; when a different row is open, nothing changes. Needs
-        /// _lastSelectedPosition to be in range.
+        /// Closes the open row. That is the row swiped last, unless a drag or a removal has moved
+        /// the rows since: then _lastSelectedPosition is pointed at the open row, which callers
+        /// redraw.
         /// </summary>
         protected void HideLastItemSelected() 
         {
 			var hasItemSelected = ItemsSource.FirstOrDefault(x => x.ButtonsVisible);
-			var currentItemSelected = ItemsSource.ElementAt(_lastSelectedPosition);
+			var currentItemSelected = ItemsSource.ElementAtOrDefault(_lastSelectedPosition);
+
+            if(hasItemSelected == null) 
+            {
+                return;    
+            }
 
             if(hasItemSelected != currentItemSelected) 
             {
-                return;    
+                _lastSelectedPosition = ItemsSource.IndexOf(hasItemSelected);
             }
 
 			ItemsSource.ElementAt(_lastSelectedPosition).ButtonsVisible = false;
