@@ -13,8 +13,7 @@ namespace GartaVel.Core.Extensions
             if (!value.HasValue)
                 return value;
 
-            var powerOfTen = Convert.ToDouble(Math.Pow(10, decimalPlaces));
-            return Math.Truncate(Math.Round(value.Value * powerOfTen, 6)) / powerOfTen;
+            return value.Value.RoundDown(decimalPlaces);
         }
     }
 }
