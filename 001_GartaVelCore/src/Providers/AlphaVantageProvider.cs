@@ -32,23 +32,22 @@ namespace GartaVel.Core.Providers
         public async Task<ResponseAlphaVantageCompaniesSearchModel> GetCompaniesByQuery(string query)
         { 
             // Throws before any request is made when no key is stored.
-            var encryptedKey = GetEncriptedKey();
+            var apiKey = GetDecryptedKey();
 
             // Escaped, so a multi-word search or one with &, # or + stays one keywords value.
             query = Uri.EscapeDataString(query);
 
-            // Despite its name, encryptedKey holds the decrypted key here, and it appears in the
-            // request URL.
+            // The decrypted key appears in the request URL.
             return await _httpHelper.Get<ResponseAlphaVantageCompaniesSearchModel>(
-                $"{ApiEndpoints.AlphaVantageEndpoint}/query?function=SYMBOL_SEARCH&keywords={query}&apikey={encryptedKey}");
+                $"{ApiEndpoints.AlphaVantageEndpoint}/query?function=SYMBOL_SEARCH&keywords={query}&apikey={apiKey}");
         }
 
         public async Task<CompanyQuote> GetCompanyDataBySymbol(string symbol)
         {
-            var encryptedKey = GetEncriptedKey();
+            var apiKey = GetDecryptedKey();
 
             return await _httpHelper.Get<CompanyQuote>(
-                $"{ApiEndpoints.AlphaVantageEndpoint}/query?function=GLOBAL_QUOTE&symbol={symbol}&apikey={encryptedKey}");
+                $"{ApiEndpoints.AlphaVantageEndpoint}/query?function=GLOBAL_QUOTE&symbol={symbol}&apikey={apiKey}");
         }
 
         /// <summary>
@@ -68,7 +67,7 @@ namespace GartaVel.Core.Providers
         /// Throws when the stored value is missing or empty, so every search and quote call fails
         /// until SetEncryptedKeyCloudKey runs.
         /// </summary>
-        private string GetEncriptedKey()
+        private string GetDecryptedKey()
         {
             var encryptedCloudKey = CrossSecureStorage.Current.GetValue(_cloudKeyStorageKey);
 

@@ -17,8 +17,8 @@ namespace GartaVel.Core.Repositories
         {
             // The cast to int truncates an Id outside the int range, so the lookup can miss an
             // existing row.
-            var dbAlertEntity = await Get((int)entity.Id);
-            if (dbAlertEntity == null)
+            var dbWatchListEntity = await Get((int)entity.Id);
+            if (dbWatchListEntity == null)
             {
                 return await Insert(entity);
             }

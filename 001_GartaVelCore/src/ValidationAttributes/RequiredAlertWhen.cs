@@ -10,14 +10,14 @@ namespace GartaVel.Core.ValidationAttributes
         /// </summary>
         public override bool IsValid(object value)
         {
-            var selectedRating = AlertWhenType.None;
+            var selectedAlertWhen = AlertWhenType.None;
 
             if (value is AlertWhenType tempType)
             {
-                selectedRating = tempType;
+                selectedAlertWhen = tempType;
             }
 
-            return selectedRating != AlertWhenType.None;
+            return selectedAlertWhen != AlertWhenType.None;
         }
     }
 }

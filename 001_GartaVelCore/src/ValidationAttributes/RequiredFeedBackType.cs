@@ -10,14 +10,14 @@ namespace GartaVel.Core.ValidationAttributes
         /// </summary>
         public override bool IsValid(object value)
         {
-            var selectedRating = FeedBackType.None;
+            var selectedFeedBackType = FeedBackType.None;
 
             if (value is FeedBackType tempType)
             {
-                selectedRating = tempType;
+                selectedFeedBackType = tempType;
             }
 
-            return selectedRating != FeedBackType.None;
+            return selectedFeedBackType != FeedBackType.None;
         }
     }
 }

@@ -43,9 +43,9 @@ namespace GartaVel.Core.ValidationAttributes
 
             // The unboxing cast needs the decorated property to be a double. Example: with the
             // sibling in the list, 0 fails and 0.5 passes.
-            var type = (double) value;
+            var alertValue = (double) value;
 
-            if (_propertyValues.Contains(alertWhenType) && type == 0)
+            if (_propertyValues.Contains(alertWhenType) && alertValue == 0)
             {
                 return new ValidationResult("Something went wrong");
             }

@@ -594,13 +594,13 @@ namespace GartaVel.Core.ViewModels
         /// </summary>
         private void LoadAllAlerts()
         {
-            var lastToken = _tokenSourcesList.LastOrDefault();
-            if (lastToken == null)
+            var lastTokenSource = _tokenSourcesList.LastOrDefault();
+            if (lastTokenSource == null)
             {
                 return;
             }
 
-            CancellationToken cancelationToken = lastToken.Token;
+            CancellationToken cancelationToken = lastTokenSource.Token;
 
             var isRun = true;
             while (isRun)

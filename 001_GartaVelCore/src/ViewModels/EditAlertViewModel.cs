@@ -28,9 +28,9 @@ namespace GartaVel.Core.ViewModels
         private readonly IAlertValidationHelper _alertValidationHelper;
 
         private string _defaultStateRequestModel;
-        private bool _сurrentPriceVisibled;
+        private bool _currentPriceVisibled;
         private AlertItemModel _alertModel;
-        private ObservableCollection<AlertWhenSelectItemModel> _trackingTypeSource;
+        private ObservableCollection<AlertWhenSelectItemModel> _alertWhenTypeSource;
         private AlertWhenSelectItemModel _selectedAlertWhenType;
         private bool _alertPriceEnabled;
         private bool _saveEnabled;
@@ -73,8 +73,8 @@ namespace GartaVel.Core.ViewModels
         /// </summary>
         public bool CurrentPriceVisibled
         {
-            get => _сurrentPriceVisibled;
-            set => SetProperty(ref _сurrentPriceVisibled, value);
+            get => _currentPriceVisibled;
+            set => SetProperty(ref _currentPriceVisibled, value);
         }
 
         /// <summary>
@@ -91,8 +91,8 @@ namespace GartaVel.Core.ViewModels
         /// </summary>
         public ObservableCollection<AlertWhenSelectItemModel> AlertWhenTypeSource
         {
-            get => _trackingTypeSource;
-            set => SetProperty(ref _trackingTypeSource, value);
+            get => _alertWhenTypeSource;
+            set => SetProperty(ref _alertWhenTypeSource, value);
         }
 
         /// <summary>

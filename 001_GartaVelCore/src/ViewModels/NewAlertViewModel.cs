@@ -70,7 +70,7 @@ namespace GartaVel.Core.ViewModels
         private bool _alertPriceEnabled;
         private bool _alertWhenEnabled;
         private bool _saveEnabled;
-        private bool _сurrentPriceVisibled;
+        private bool _currentPriceVisibled;
         private bool _changeCurrentPriceVisibled;
 
         private SelectCompanyItemModel _selectedCompany;
@@ -206,8 +206,8 @@ namespace GartaVel.Core.ViewModels
 
         public bool CurrentPriceVisibled
         {
-            get => _сurrentPriceVisibled;
-            set => SetProperty(ref _сurrentPriceVisibled, value);
+            get => _currentPriceVisibled;
+            set => SetProperty(ref _currentPriceVisibled, value);
         }
 
         public bool ChangeCurrentPriceVisibled
@@ -528,9 +528,9 @@ namespace GartaVel.Core.ViewModels
             _navigationService.Close<NavigationResultAddAlertModel>(this, null);
         }
 
-        private async Task LoadRateInfo(string companyName)
+        private async Task LoadRateInfo(string symbol)
         {
-            var response = await Execute(() => _alphaVantageProvider.GetCompanyDataBySymbol(companyName));
+            var response = await Execute(() => _alphaVantageProvider.GetCompanyDataBySymbol(symbol));
 
             if (response.HasErrors)
             {
@@ -556,21 +556,21 @@ namespace GartaVel.Core.ViewModels
 
             // Provider values arrive as strings; they are parsed invariantly so a decimal point
             // works under any device locale. A field that fails to parse keeps its previous value.
-            var price = double.TryParse(response.Object.Quote.GetPrice, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var priceValue);
-            var percent = double.TryParse(response.Object.Quote.GetChangePercent, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var percentValue);
-            var change = double.TryParse(response.Object.Quote.GetChange, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var changeValue);
+            var isPriceParsed = double.TryParse(response.Object.Quote.GetPrice, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var priceValue);
+            var isPercentParsed = double.TryParse(response.Object.Quote.GetChangePercent, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var percentValue);
+            var isChangeParsed = double.TryParse(response.Object.Quote.GetChange, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var changeValue);
 
-            if (price)
+            if (isPriceParsed)
             {
                 Price = priceValue;
             }
 
-            if (percent)
+            if (isPercentParsed)
             {
                 Percent = percentValue;
             }
 
-            if (change)
+            if (isChangeParsed)
             {
                 Change = changeValue;
             }

@@ -71,11 +71,11 @@ namespace GartaVel.Core.ViewModels
 
         public override TaskCompletionSource<object> CloseCompletionSource { get; set; }
 
-        private bool _TriggeredAlertsListEmpty;
+        private bool _isTriggeredAlertsListEmpty;
         public bool IsTriggeredAlertsListEmpty
         {
-            get => _TriggeredAlertsListEmpty;
-            set => SetProperty(ref _TriggeredAlertsListEmpty, value);
+            get => _isTriggeredAlertsListEmpty;
+            set => SetProperty(ref _isTriggeredAlertsListEmpty, value);
         }
         public override IMvxCommand BackCommand => new MvxCommand(OnBack);
 
@@ -278,10 +278,8 @@ namespace GartaVel.Core.ViewModels
             await DeleteAlert();
         }
 
-        private async void EditAlert(TriggeredAlertItemModel baseModel)
+        private async void EditAlert(TriggeredAlertItemModel model)
         {
-            var model = baseModel;
-
             await _navigationService.Navigate<AlertDetailsViewModel, NavigateAlertModel>(
                 new NavigateAlertModel()
                 {

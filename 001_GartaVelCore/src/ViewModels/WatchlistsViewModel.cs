@@ -44,7 +44,7 @@ namespace GartaVel.Core.ViewModels
         private readonly IAlphaVantageProvider _alphaVantageProvider;
         private IList<CancellationTokenSource> _tokenSourcesList;
         private MvxSubscriptionToken _token;
-        private long _currentUpdateWatchlistIndex;
+        private long _currentUpdateWatchlistId;
         private int _countItemsChanged;
         private WatchlistItemModel _deleteModel;
         private bool _isListReordered;
@@ -432,9 +432,7 @@ namespace GartaVel.Core.ViewModels
                 return;
             }
             _alertService.HideWatchlistAlert();
-            // _currentUpdateWatchlistIndex holds the Id set by UpdateWatchlist(model), not a list
-            // position.
-            var result = await Execute(() => _watchlistProvider.UpdateWatchlist(new RequestUpdateWatchlistModel { Id = _currentUpdateWatchlistIndex, Title = titleWatchlist }));
+            var result = await Execute(() => _watchlistProvider.UpdateWatchlist(new RequestUpdateWatchlistModel { Id = _currentUpdateWatchlistId, Title = titleWatchlist }));
 
             if (result.HasErrors)
             {
@@ -442,7 +440,7 @@ namespace GartaVel.Core.ViewModels
                 return;
             }
 
-            var changedIndex = WatchlistItemModels.IndexOf(WatchlistItemModels.FirstOrDefault(x => x.Id == _currentUpdateWatchlistIndex));
+            var changedIndex = WatchlistItemModels.IndexOf(WatchlistItemModels.FirstOrDefault(x => x.Id == _currentUpdateWatchlistId));
 
             exitingWatchlist = WatchlistItemModels.ElementAtOrDefault(changedIndex);
 
@@ -480,7 +478,7 @@ namespace GartaVel.Core.ViewModels
 
         public void UpdateWatchlist(WatchlistItemModel model)
         {
-            _currentUpdateWatchlistIndex = model.Id;
+            _currentUpdateWatchlistId = model.Id;
 
             _alertService.ShowEditWatchlistAlert(model.Title, UpdateWatchlist, () =>
             {

@@ -11,7 +11,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
         private IMvxAsyncCommand _okCommand;
         private IMvxAsyncCommand _cancelCommand;
 
-        public IMvxAsyncCommand OkCommand => _okCommand = _okCommand ?? new MvxAsyncCommand(OnGoToFeedBackDialog);
+        public IMvxAsyncCommand OkCommand => _okCommand = _okCommand ?? new MvxAsyncCommand(OnGoToRatingOnGooglePlayDialog);
         public IMvxAsyncCommand CancelCommand => _cancelCommand = _cancelCommand ?? new MvxAsyncCommand(OnCancel);
 
         public string DescriptionDialog => "Enjoying GartaVel?";
@@ -22,7 +22,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
         /// "Yes" leads to the store rating dialog and "Not really" leads to feedback. Each handler
         /// closes this dialog before opening the next one.
         /// </summary>
-        private async Task OnGoToFeedBackDialog()
+        private async Task OnGoToRatingOnGooglePlayDialog()
         {
             await _navigationService.Close(this);
             await _navigationService.Navigate<RatingOnGooglePlayDialogViewModel>();

@@ -76,14 +76,14 @@ namespace GartaVel.Core.ViewModels.Dialogs
 
         public bool IsUserEmailValid
         {
-            get => _isUserEmail;
-            set => SetProperty(ref _isUserEmail, value);
+            get => _isUserEmailValid;
+            set => SetProperty(ref _isUserEmailValid, value);
         }
 
         private string _featuresDescription;
         private string _improvementsDescription;
         private string _userEmail;
-        private bool _isUserEmail;
+        private bool _isUserEmailValid;
 
         public bool IsSubmitButtonEnabled
         {

@@ -13,7 +13,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
 			get
 			{
 				// Created on first access and reused afterwards.
-				_okCommand = _okCommand ?? new MvxAsyncCommand(OnGoToFeedBackDialog);
+				_okCommand = _okCommand ?? new MvxAsyncCommand(OnGoToRateOverAllQualityAppDialog);
 				return _okCommand;
 			}
 		}
@@ -33,7 +33,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
 		public string OkText => "Ok, sure";
 		public string CancelText => "No, thank you";
 
-		private async Task OnGoToFeedBackDialog()
+		private async Task OnGoToRateOverAllQualityAppDialog()
 		{
 			// This dialog closes before the rating dialog opens, so the two are never shown
 			// together.

@@ -124,12 +124,12 @@ namespace GartaVel.Core.ViewModels.Dialogs
             }
         }
 
-        private bool _isUserEmail;
+        private bool _isUserEmailValid;
 
         public bool IsUserEmailValid
         {
-            get => _isUserEmail;
-            set => SetProperty(ref _isUserEmail, value);
+            get => _isUserEmailValid;
+            set => SetProperty(ref _isUserEmailValid, value);
         }
 
         private bool _isSaveButtonEnabled;
@@ -162,7 +162,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
         {
             // Email is optional, so an empty one passes; only a non-empty value that failed the
             // pattern stops the submit.
-            if (!_isUserEmail && !String.IsNullOrEmpty(_userEmail))
+            if (!_isUserEmailValid && !String.IsNullOrEmpty(_userEmail))
             {
                 _alertService.ShowAlert("The email should be in the correct format", null, null, "Ok");
                 return;

@@ -35,7 +35,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
 
         public IMvxAsyncCommand OkCommand
         {
-            get { return _okCommand = _okCommand ?? new MvxAsyncCommand(OnGoToFeedBackDialog); }
+            get { return _okCommand = _okCommand ?? new MvxAsyncCommand(OnGoToStore); }
         }
 
         private IMvxAsyncCommand _cancelCommand;
@@ -81,7 +81,7 @@ namespace GartaVel.Core.ViewModels.Dialogs
             _isNavigatedToBrowser = false;
         }
 
-        private async Task OnGoToFeedBackDialog()
+        private async Task OnGoToStore()
         {
             await Browser.OpenAsync(_platformService.AppLinkInStore, BrowserLaunchMode.SystemPreferred);
 
