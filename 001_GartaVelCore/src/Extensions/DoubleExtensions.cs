@@ -11,7 +11,7 @@ namespace GartaVel.Core.Extensions
         /// </summary>
         public static double RoundDown(this double value, double decimalPlaces = 2)
         {
-            var powerOfTen = Convert.ToDouble(Math.Pow(10, decimalPlaces));
+            var powerOfTen = Math.Pow(10, decimalPlaces);
             return Math.Truncate(Math.Round(value * powerOfTen, 6)) / powerOfTen;
         }
     }

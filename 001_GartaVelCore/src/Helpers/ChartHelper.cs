@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Microcharts;
+using GartaVel.Core.Configurations;
 using GartaVel.Core.Helpers.Interfaces;
 using SkiaSharp;
 
@@ -14,9 +15,9 @@ namespace GartaVel.Core.Helpers
         {
             // Null or below 1 shows one all-grey slice, so an empty chart still draws a full ring.
             if (variance is null || variance < 1)
-                return new[] { new Entry(100f) { Color = SKColor.Parse("#eeeeee") } };
+                return new[] { new Entry(100f) { Color = SKColor.Parse(Constants.Charts.EmptyChartPartColor) } };
 
-            string color = (isTriggered) ? "#7f7f7f" : "#f9b115";
+            string color = (isTriggered) ? Constants.Charts.FilledTriggeredChartPartColor : Constants.Charts.FilledActiveChartPartColor;
 
             // At 100 or more there is no remainder, so only one slice is returned.
             if (variance >= 100)
@@ -28,7 +29,7 @@ namespace GartaVel.Core.Helpers
             return new[]
             {
                 new Entry((float) variance.Value) { Color = SKColor.Parse(color) },
-                new Entry((float) complementaryVariance) { Color = SKColor.Parse("#eeeeee") }
+                new Entry((float) complementaryVariance) { Color = SKColor.Parse(Constants.Charts.EmptyChartPartColor) }
             };
         }
     }

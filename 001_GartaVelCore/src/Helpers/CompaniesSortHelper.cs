@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GartaVel.Core.Configurations;
 using GartaVel.Core.Helpers.Interfaces;
 using GartaVel.Core.Models;
 
@@ -31,19 +32,19 @@ namespace GartaVel.Core.Helpers
             if (spaceCounter != 0)
                 query = query.Remove(0, spaceCounter);
 
-            var takeCounter = 20;
+            var takeCounter = Constants.MAX_SEARCH_RESULTS_COUNT;
             // Lower-cased like the symbols and names it is compared with.
             query = query.ToLower();
             var companiesFilteredBySymbol = source.Where(x => x.Symbol.ToLower() == query)
                 .Take(takeCounter)
                 .ToList();
 
-            if (companiesFilteredBySymbol.Count == 20)
+            if (companiesFilteredBySymbol.Count == Constants.MAX_SEARCH_RESULTS_COUNT)
                 return companiesFilteredBySymbol.ToArray();
 
             // Each later tier takes only the slots that are left and skips items already chosen,
             // so none is listed twice.
-            takeCounter = 20 - companiesFilteredBySymbol.Count;
+            takeCounter = Constants.MAX_SEARCH_RESULTS_COUNT - companiesFilteredBySymbol.Count;
             var companiesFilteredByNameAndSymbol = source.Where(x =>
                                                       x.Name.ToLower().StartsWith(query) &&
                                                       x.Symbol.ToLower().StartsWith(query) &&
@@ -53,10 +54,10 @@ namespace GartaVel.Core.Helpers
             if (companiesFilteredByNameAndSymbol.Any())
                 companiesFilteredBySymbol.AddRange(companiesFilteredByNameAndSymbol);
 
-            if (companiesFilteredBySymbol.Count == 20)
+            if (companiesFilteredBySymbol.Count == Constants.MAX_SEARCH_RESULTS_COUNT)
                 return companiesFilteredBySymbol.ToArray();
 
-            takeCounter = 20 - companiesFilteredBySymbol.Count;
+            takeCounter = Constants.MAX_SEARCH_RESULTS_COUNT - companiesFilteredBySymbol.Count;
             var companiesFilteredByName = source.Where(x => x.Name.ToLower().StartsWith(query)
                                                   && !companiesFilteredBySymbol.Contains(x))
                                                   .Take(takeCounter).ToList();
@@ -65,10 +66,10 @@ namespace GartaVel.Core.Helpers
                 companiesFilteredBySymbol.AddRange(companiesFilteredByName);
 
 
-            if (companiesFilteredBySymbol.Count == 20)
+            if (companiesFilteredBySymbol.Count == Constants.MAX_SEARCH_RESULTS_COUNT)
                 return companiesFilteredBySymbol.ToArray();
 
-            takeCounter = 20 - companiesFilteredBySymbol.Count;
+            takeCounter = Constants.MAX_SEARCH_RESULTS_COUNT - companiesFilteredBySymbol.Count;
             var companiesFilterdBySymbolTerm = source.Where(x => x.Symbol.ToLower().StartsWith(query)
                                                       && !companiesFilteredBySymbol.Contains(x)).Take(takeCounter).ToList();
 

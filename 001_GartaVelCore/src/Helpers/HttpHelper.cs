@@ -86,8 +86,7 @@ namespace GartaVel.Core.Helpers
         {
             using (HttpClient client = CreateHttpClient())
             {
-                HttpResponseMessage message = null;
-                message = await client.GetAsync(url);
+                HttpResponseMessage message = await client.GetAsync(url);
                 // Only 400 and 500 throw; every other status, including 404 and 401, goes on to
                 // deserialization.
                 HandleServerError(message);
@@ -100,11 +99,9 @@ namespace GartaVel.Core.Helpers
         {
             using (HttpClient client = CreateHttpClient())
             {
-                HttpResponseMessage message = null;
-
                 HttpContent httpContent = GenerateHttpContent(data);
 
-                message = await client.PostAsync(url, httpContent);
+                HttpResponseMessage message = await client.PostAsync(url, httpContent);
                 HandleServerError(message);
 
                 return message;

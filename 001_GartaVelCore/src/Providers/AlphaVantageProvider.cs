@@ -136,22 +136,18 @@ namespace GartaVel.Core.Providers
         [JsonProperty("10. change percent")]
         public string ChangePercent { get; set; }
 
-        /// <summary>
-        /// Convert.ToString on a string returns the same string, so null stays null in these
-        /// getters.
-        /// </summary>
         public string GetSymbol => Symbol;
-        public string GetPrice => Convert.ToString(Price);
-        public string GetOpen => Convert.ToString(Open);
-        public string GetClose => Convert.ToString(PreviousClose);
-        public string GetHigh => Convert.ToString(High);
-        public string GetLow => Convert.ToString(Low);
-        public string GetChange => Convert.ToString(Change);
+        public string GetPrice => Price;
+        public string GetOpen => Open;
+        public string GetClose => PreviousClose;
+        public string GetHigh => High;
+        public string GetLow => Low;
+        public string GetChange => Change;
         /// <summary>
         /// Strips the percent sign, so "1.25%" becomes "1.25"; a null value stays null.
         /// </summary>
-        public string GetChangePercent => Convert.ToString(ChangePercent)?.Replace("%", "");
-        public string GetVolume => Convert.ToString(Volume);
+        public string GetChangePercent => ChangePercent?.Replace("%", "");
+        public string GetVolume => Volume;
     }
 
     /// <summary>
