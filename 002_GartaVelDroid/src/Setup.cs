@@ -9,7 +9,7 @@ using GartaVel.Core.Configurations;
 using GartaVel.Core.Interfaces;
 using GartaVel.Core.Providers.Interfaces;
 using GartaVel.Droid.CustomDataBindings;
-using GartaVel.Droid.CutormViews;
+using GartaVel.Droid.CustomViews;
 using GartaVel.Droid.Implementations;
 using MvvmCross;
 using MvvmCross.Binding.Bindings.Target.Construction;

@@ -18,7 +18,7 @@ using Android.Support.V7.Widget.Helper;
 using GartaVel.Core.Enums;
 using GartaVel.Core.Extensions;
 using GartaVel.Droid.Adapters.Base;
-using GartaVel.Droid.CutormViews;
+using GartaVel.Droid.CustomViews;
 using GartaVel.Droid.Helpers;
 using GartaVel.Droid.Listeners;
 using GartaVel.Droid.ViewHolders;

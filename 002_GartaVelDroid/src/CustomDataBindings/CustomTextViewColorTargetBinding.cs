@@ -1,6 +1,6 @@
 using System.Reflection;
 using Android.Graphics;
-using GartaVel.Droid.CutormViews;
+using GartaVel.Droid.CustomViews;
 using MvvmCross.Binding.Bindings.Target;
 
 namespace GartaVel.Droid.CustomDataBindings

@@ -8,7 +8,7 @@ using Android.Widget;
 using GartaVel.Core.ViewModels;
 using GartaVel.Droid.Activities;
 using GartaVel.Droid.Adapters;
-using GartaVel.Droid.CutormViews;
+using GartaVel.Droid.CustomViews;
 using GartaVel.Droid.Helpers;
 using GartaVel.Droid.Fragments.Base;
 using MvvmCross.Binding.BindingContext;

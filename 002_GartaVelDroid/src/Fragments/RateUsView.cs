@@ -5,7 +5,7 @@ using Android.Widget;
 using GartaVel.Core.ViewModels;
 using GartaVel.Droid.Activities;
 using GartaVel.Droid.Adapters;
-using GartaVel.Droid.Extentions;
+using GartaVel.Droid.Extensions;
 using GartaVel.Droid.Fragments.Base;
 using GartaVel.Droid.Helpers;
 using MvvmCross.Binding.BindingContext;

@@ -2,7 +2,7 @@ using Android.Support.Constraints;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using GartaVel.Droid.CutormViews;
+using GartaVel.Droid.CustomViews;
 
 namespace GartaVel.Droid.ViewHolders
 {

@@ -16,7 +16,7 @@ using GartaVel.Core.ViewModels.Tutorial;
 using GartaVel.Droid.Fragments.Base;
 using GartaVel.Core.Models;
 using GartaVel.Droid.Adapters;
-using GartaVel.Droid.Extentions;
+using GartaVel.Droid.Extensions;
 namespace GartaVel.Droid.Fragments.Tutorial
 {
     /// <summary>

@@ -16,7 +16,7 @@ using GartaVel.Droid.Fragments.Base;
 using GartaVel.Core.Models;
 using GartaVel.Droid.Adapters;
 using GartaVel.Droid.CustomDataBindings;
-using GartaVel.Droid.Extentions;
+using GartaVel.Droid.Extensions;
 using Android.Graphics;
 using Android.Text;
 using Android.Text.Style;

@@ -1,6 +1,6 @@
 using System;
 
-namespace GartaVel.Droid.Extentions
+namespace GartaVel.Droid.Extensions
 {
     public static class ObjectExtensions
     {

@@ -6,7 +6,7 @@ using Android.Widget;
 using Android.OS;
 using Android.Runtime;
 
-namespace GartaVel.Droid.CutormViews
+namespace GartaVel.Droid.CustomViews
 {
     public class CustomTextView : TextView
     {

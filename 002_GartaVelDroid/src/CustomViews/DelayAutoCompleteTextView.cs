@@ -6,9 +6,9 @@ using Android.Views;
 using Android.Widget;
 using Java.Lang;
 using Android.Content.Res;
-using ObjectExtensions = GartaVel.Droid.Extentions.ObjectExtensions;
+using ObjectExtensions = GartaVel.Droid.Extensions.ObjectExtensions;
 
-namespace GartaVel.Droid.CutormViews
+namespace GartaVel.Droid.CustomViews
 {
     public class DelayAutoCompleteTextView : AutoCompleteTextView
     {

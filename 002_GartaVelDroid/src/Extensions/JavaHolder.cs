@@ -1,4 +1,4 @@
-namespace GartaVel.Droid.Extentions
+namespace GartaVel.Droid.Extensions
 {
     /// <summary>
     /// Carries a .NET object through Java APIs such as Message.Obj.
