@@ -67,9 +67,8 @@ namespace GartaVel.Droid
                 typeof(View),
                 "Enabled");
 
-            // Only EditText and its subclasses get the "LeftDrawable" binding; the lambda
-            // parameter is an EditText even though it is called button.
-            registry.RegisterFactory(new MvxCustomBindingFactory<EditText>("LeftDrawable", button => new CustomEditTextLeftDrawableTargetBinding(button)));
+            // Only EditText and its subclasses get the "LeftDrawable" binding.
+            registry.RegisterFactory(new MvxCustomBindingFactory<EditText>("LeftDrawable", editText => new CustomEditTextLeftDrawableTargetBinding(editText)));
 
             // The same "SelectedItem" name maps to a different target binding per adapter type, so
             // each adapter must stay registered under its own type.

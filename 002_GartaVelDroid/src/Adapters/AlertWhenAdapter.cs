@@ -37,8 +37,8 @@ namespace GartaVel.Droid.Adapters
                 // SelectedItemHandler.
                 if (value == null)
                 {
-                    var none = ItemsSource.IndexOf(ItemsSource.FirstOrDefault(x => x.TrackingType == Core.Enums.AlertWhenType.None));
-                    _spinner.SetSelection(none);
+                    var nonePosition = ItemsSource.IndexOf(ItemsSource.FirstOrDefault(x => x.TrackingType == Core.Enums.AlertWhenType.None));
+                    _spinner.SetSelection(nonePosition);
                     return;
                 }
                 // IndexOf on a null match gives -1 when no item has this tracking type.

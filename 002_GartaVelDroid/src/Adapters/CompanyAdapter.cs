@@ -155,8 +155,8 @@ namespace GartaVel.Droid.Adapters
         {
             var view = LayoutInflater.From(parent.Context).Inflate(layoutId, parent, false);
 
-            TextView nameText = view.FindViewById<TextView>(Resource.Id.searchSymbol);
-            TextView symbolText = view.FindViewById<TextView>(Resource.Id.searchName);
+            TextView symbolText = view.FindViewById<TextView>(Resource.Id.searchSymbol);
+            TextView nameText = view.FindViewById<TextView>(Resource.Id.searchName);
             var item = ItemSourceResult.ElementAt(position);
 
             var constraintLayout = view.FindViewById<ConstraintLayout>(Resource.Id.spinner_item_search_constraint_layout);
@@ -164,13 +164,13 @@ namespace GartaVel.Droid.Adapters
             set.Clone(constraintLayout);
             // Sizes the symbol column so names line up in every row. Example: widest symbol 80px,
             // this one 50px, width 80+40-50=70. The widest row gets 40.
-            var spacingWidth = GetSpaceWidth(ItemSourceResult, item, nameText);
+            var spacingWidth = GetSpaceWidth(ItemSourceResult, item, symbolText);
             set.ConstrainWidth(Resource.Id.flowLayout, spacingWidth);
             set.ApplyTo(constraintLayout);
 
-            nameText.Text = item.Symbol;
+            symbolText.Text = item.Symbol;
             // A name of "0" is shown blank.
-            symbolText.Text = item.Name == "0" ? string.Empty : item.Name;
+            nameText.Text = item.Name == "0" ? string.Empty : item.Name;
             return view;
         }
 
@@ -252,9 +252,9 @@ namespace GartaVel.Droid.Adapters
                 {
                     _companyAdapter.ItemSourceResult.Clear();
 
-                    foreach (var tmp in items)
+                    foreach (var company in items)
                     {
-                        _companyAdapter.ItemSourceResult.Add(tmp);
+                        _companyAdapter.ItemSourceResult.Add(company);
                     }
 
                     if (results.Count == 0)

@@ -69,8 +69,8 @@ namespace GartaVel.Droid.Adapters
 			viewHolder.ViewButtonsContainer.Visibility = model.ButtonsVisible ? ViewStates.Visible : ViewStates.Gone;
 			viewHolder.ViewBlur.Visibility = model.ButtonsVisible ? ViewStates.Visible : ViewStates.Gone;
             viewHolder.ReorderContainer.Visibility = _isDragControlEnabled ? ViewStates.Visible : ViewStates.Gone;
-			viewHolder.ViewUpdateAlert.SetOnClickListener(new OnClickListenerHelper(model.UpdateWatchlistCommand, HideLastItemSelected));
-			viewHolder.ViewDeleteAlert.SetOnClickListener(new OnClickListenerHelper(model.DeleteWatchlistCommand, HideLastItemSelected));
+			viewHolder.ViewUpdateWatchlist.SetOnClickListener(new OnClickListenerHelper(model.UpdateWatchlistCommand, HideLastItemSelected));
+			viewHolder.ViewDeleteWatchlist.SetOnClickListener(new OnClickListenerHelper(model.DeleteWatchlistCommand, HideLastItemSelected));
 
 			// Long-pressing only the reorder handle starts a drag, leaving row taps and swipes to
 			// the rest of the row.

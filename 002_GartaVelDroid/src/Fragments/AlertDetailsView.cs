@@ -38,7 +38,7 @@ namespace GartaVel.Droid.Fragments
    
             InitAdapter();
             SetBinding();
-            AtouchSwipe();
+            AttachSwipe();
             SetFilterDropDown();
         }
 
@@ -53,7 +53,7 @@ namespace GartaVel.Droid.Fragments
             _progressBar = view.FindViewById<ProgressBar>(Resource.Id.progressLoadMore);
 
             // Every setting below is skipped when the layout lacks recyclerView, but InitAdapter
-            // and AtouchSwipe later use the field without a check.
+            // and AttachSwipe later use the field without a check.
             if (_recyclerView != null)
             {
                 _recyclerView.HasFixedSize = true;
@@ -128,7 +128,7 @@ namespace GartaVel.Droid.Fragments
             _recyclerView.SetAdapter(_adapter);
         }
 
-        private void AtouchSwipe()
+        private void AttachSwipe()
         {
             SwipeHelper swipeHelper = new SwipeHelper(_adapter);
             ItemTouchHelper itemTouchHelper = new ItemTouchHelper(swipeHelper);

@@ -34,7 +34,7 @@ namespace GartaVel.Droid.Fragments
         public override async void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
-            IsBackPresedEnabled = true;
+            IsBackPressedEnabled = true;
         }
 
         #endregion

@@ -31,8 +31,7 @@ namespace GartaVel.Droid.Fragments
         /// </summary>
         public bool OnTouch(View v, MotionEvent e)
         {
-            var sfd = this.ParentActivity as MainActivity;
-            sfd.HideSoftKeyboard();
+            (this.ParentActivity as MainActivity).HideSoftKeyboard();
             return false;
         }
 

@@ -30,7 +30,7 @@ namespace GartaVel.Droid.Fragments
 
         protected override void InitComponents(View view, Bundle savedInstanceState)
         {
-            IsBackPresedEnabled = true;
+            IsBackPressedEnabled = true;
             _viewMenu = view.FindViewById<View>(Resource.Id.viewMenu);
             // Accessibility label for the menu icon view, which has no text of its own.
             SetContentDescription(_viewMenu, "Open sidebar menu");

@@ -26,7 +26,7 @@ namespace GartaVel.Droid.Fragments
         protected override void InitComponents(View view, Android.OS.Bundle savedInstanceState)
         {
             // Lets the back press be handled while this page is shown.
-            IsBackPresedEnabled = true;
+            IsBackPressedEnabled = true;
             _viewMenu = view.FindViewById<View>(Resource.Id.back_pannelbanner);
         }
 

@@ -31,7 +31,7 @@ namespace GartaVel.Droid.Fragments
             base.OnViewCreated(view, savedInstanceState);
             InitAdapter();
             SetBinding();
-            AtouchSwipe();
+            AttachSwipe();
         }
 
         protected override void InitComponents(View view, Android.OS.Bundle savedInstanceState)
@@ -79,7 +79,7 @@ namespace GartaVel.Droid.Fragments
             ViewModel.MarkReadedAlertsAsyncCommand.ExecuteAsync(null);
         }
 
-        private void AtouchSwipe()
+        private void AttachSwipe()
         {
             // Swipe gestures on rows are handled by SwipeHelper, which works on the same adapter
             // the list shows.

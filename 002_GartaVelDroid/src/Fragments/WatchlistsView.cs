@@ -34,12 +34,12 @@ namespace GartaVel.Droid.Fragments
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
-            IsBackPresedEnabled = true;
+            IsBackPressedEnabled = true;
 
             InitAdapter();
             SetBinding();
-            AtouchSwipe();
-            AtouchDrag();
+            AttachSwipe();
+            AttachDrag();
         }
 
         /// <summary>
@@ -92,13 +92,13 @@ namespace GartaVel.Droid.Fragments
             set.Apply();
         }
 
-        private void AtouchSwipe()
+        private void AttachSwipe()
         {
             var itemTouchHelper = new ItemTouchHelper(new SwipeHelper(_adapter));
             itemTouchHelper.AttachToRecyclerView(_recyclerView);
         }
 
-        private void AtouchDrag()
+        private void AttachDrag()
         {
             _dragTouchHelper = new ItemTouchHelper(new DragHelper(_adapter, () => ViewModel.ReorderWatchlistsCommand.Execute()));
             _dragTouchHelper.AttachToRecyclerView(_recyclerView);

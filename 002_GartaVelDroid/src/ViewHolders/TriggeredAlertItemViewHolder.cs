@@ -23,7 +23,7 @@ namespace GartaVel.Droid.ViewHolders
 	    public ConstraintLayout ViewDateTimeContainer { get; set; }
 	    public ImageView ImageDeleteAlert { get; set; }
 	    public View ViewBlur { get; set; }
-	    public TextView LabelСonditionTitle { get; set; }
+	    public TextView LabelConditionTitle { get; set; }
 
 		/// <summary>
 		/// The lookups run once, when the holder is created, so every property is set before the
@@ -52,9 +52,7 @@ namespace GartaVel.Droid.ViewHolders
 			ImageShowDetailAlert = _itemView.FindViewById<ImageView>(Resource.Id.image_show_detail_criteria);
 			ImageDeleteAlert = _itemView.FindViewById<ImageView>(Resource.Id.image_delete_criteria);
 			ViewBlur = _itemView.FindViewById<View>(Resource.Id.view_blur);
-			// The property name contains a non-Latin letter, so callers must use it exactly as
-			// spelled.
-			LabelСonditionTitle = _itemView.FindViewById<TextView>(Resource.Id.label_condition_title);
+			LabelConditionTitle = _itemView.FindViewById<TextView>(Resource.Id.label_condition_title);
 			LabelCompanyName = _itemView.FindViewById<TextView>(Resource.Id.label_company_name);
         }
     }

@@ -19,8 +19,8 @@ namespace GartaVel.Droid.ViewHolders
 	    public CustomTextView LabelTriggered { get; set; }
 	    public ConstraintLayout ViewButtonsContainer { get; set; }
 	    public ConstraintLayout ViewArrowContainer { get; set; }
-	    public View ViewUpdateAlert { get; set; }
-	    public View ViewDeleteAlert { get; set; }
+	    public View ViewUpdateWatchlist { get; set; }
+	    public View ViewDeleteWatchlist { get; set; }
 	    public View ViewBlur { get; set; }
 	    public ConstraintLayout ReorderContainer { get; set; }
 	    public View ReorderControlContainer { get; set; }
@@ -43,9 +43,8 @@ namespace GartaVel.Droid.ViewHolders
 	        LabelTriggered = _itemView.FindViewById<CustomTextView>(Resource.Id.label_triggered);
 			ViewButtonsContainer = _itemView.FindViewById<ConstraintLayout>(Resource.Id.view_buttons_container);
 	        ViewArrowContainer = _itemView.FindViewById<ConstraintLayout>(Resource.Id.view_arrow_container);
-	        // The update and delete properties hold the watchlist edit and delete views.
-	        ViewUpdateAlert = _itemView.FindViewById<View>(Resource.Id.view_edit_watchlist);
-	        ViewDeleteAlert = _itemView.FindViewById<View>(Resource.Id.view_delete_watchlist);
+	        ViewUpdateWatchlist = _itemView.FindViewById<View>(Resource.Id.view_edit_watchlist);
+	        ViewDeleteWatchlist = _itemView.FindViewById<View>(Resource.Id.view_delete_watchlist);
 	        ViewBlur = _itemView.FindViewById<View>(Resource.Id.view_blur);
 	        ReorderControlContainer = _itemView.FindViewById<View>(Resource.Id.view_reorder_control_container);
 			ReorderContainer = _itemView.FindViewById<ConstraintLayout>(Resource.Id.view_reorder_container);

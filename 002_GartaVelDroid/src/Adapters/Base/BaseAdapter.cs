@@ -201,14 +201,14 @@ namespace GartaVel.Droid.Adapters.Base
 		/// </summary>
 		protected bool IsItemSelected()
 		{
-			var hasItemSelected = ItemsSource.FirstOrDefault(x => x.ButtonsVisible);
+			var openItem = ItemsSource.FirstOrDefault(x => x.ButtonsVisible);
 
-			if (hasItemSelected == null)
+			if (openItem == null)
 			{
 				return false;
 			}
 
-            return ItemsSource.Contains(hasItemSelected);
+            return ItemsSource.Contains(openItem);
 		}
 
         /// <summary>
@@ -218,17 +218,17 @@ namespace GartaVel.Droid.Adapters.Base
         /// </summary>
         protected void HideLastItemSelected() 
         {
-			var hasItemSelected = ItemsSource.FirstOrDefault(x => x.ButtonsVisible);
+			var openItem = ItemsSource.FirstOrDefault(x => x.ButtonsVisible);
 			var currentItemSelected = ItemsSource.ElementAtOrDefault(_lastSelectedPosition);
 
-            if(hasItemSelected == null) 
+            if(openItem == null) 
             {
                 return;    
             }
 
-            if(hasItemSelected != currentItemSelected) 
+            if(openItem != currentItemSelected) 
             {
-                _lastSelectedPosition = ItemsSource.IndexOf(hasItemSelected);
+                _lastSelectedPosition = ItemsSource.IndexOf(openItem);
             }
 
 			ItemsSource.ElementAt(_lastSelectedPosition).ButtonsVisible = false;

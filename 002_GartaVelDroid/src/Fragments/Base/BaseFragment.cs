@@ -47,7 +47,7 @@ namespace GartaVel.Droid.Fragments.Base
             var bindedView = this.BindingInflate(FragmentId, null);
             // Back handling defaults to off for each screen; subclasses turn it on later in
             // OnViewCreated.
-            IsBackPresedEnabled = false;
+            IsBackPressedEnabled = false;
             InitComponents(bindedView, savedInstanceState);
             SetUpDrawerLayout();
             return bindedView;
@@ -57,7 +57,7 @@ namespace GartaVel.Droid.Fragments.Base
         /// Also points the activity's back action at this fragment, so the most recent screen to
         /// set it owns back presses.
         /// </summary>
-        protected bool IsBackPresedEnabled
+        protected bool IsBackPressedEnabled
         {
             set
             {

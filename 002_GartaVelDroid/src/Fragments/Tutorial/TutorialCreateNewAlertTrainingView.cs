@@ -30,7 +30,7 @@ namespace GartaVel.Droid.Fragments.Tutorial
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
-            IsBackPresedEnabled = true;
+            IsBackPressedEnabled = true;
             _viewCover.Animate().Alpha(0).SetDuration(600).SetListener(new OnAnimationListener(_viewCover, null)).Start();
         }
 

@@ -36,7 +36,7 @@ namespace GartaVel.Droid.Fragments.Tutorial
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
-            IsBackPresedEnabled = true;
+            IsBackPressedEnabled = true;
         }
 
         protected override void InitComponents(View view, Bundle savedInstanceState)

@@ -51,7 +51,7 @@ namespace GartaVel.Droid.Fragments.Tutorial
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
-            IsBackPresedEnabled = true;
+            IsBackPressedEnabled = true;
         }
 
         /// <summary>

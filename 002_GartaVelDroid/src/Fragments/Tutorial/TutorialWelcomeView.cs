@@ -49,7 +49,7 @@ namespace GartaVel.Droid.Fragments.Tutorial
         public async override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
-            IsBackPresedEnabled = true;
+            IsBackPressedEnabled = true;
         }
 
         protected override void InitComponents(View view, Bundle savedInstanceState)
@@ -69,15 +69,15 @@ namespace GartaVel.Droid.Fragments.Tutorial
         {
             _txtTermsAndConditions.Text = "Terms & Conditions";
 
-            SpannableString ss2 = new SpannableString("Create alerts for global");
+            SpannableString createAlertText = new SpannableString("Create alerts for global");
             // Bolds characters 0 to 12, the first 13 characters of the line.
-            ss2.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, 13, SpanTypes.ExclusiveExclusive);
-            _txtCreateAlert.TextFormatted = ss2;
+            createAlertText.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, 13, SpanTypes.ExclusiveExclusive);
+            _txtCreateAlert.TextFormatted = createAlertText;
 
-            SpannableString ss = new SpannableString("Get notified in realtime.");
+            SpannableString getNotifiedText = new SpannableString("Get notified in realtime.");
             // Bolds characters 0 to 11, the first 12 characters of the line.
-            ss.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, 12, SpanTypes.Priority);
-            _txtGetNotified.TextFormatted = ss;
+            getNotifiedText.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, 12, SpanTypes.Priority);
+            _txtGetNotified.TextFormatted = getNotifiedText;
         }
     }
 }
