@@ -296,6 +296,9 @@ namespace Android.Support.V4.Widget
     [Register("android/support/v4/widget/DrawerLayout")]
     public class DrawerLayout : ViewGroup
     {
+        public const int LockModeUnlocked = 0;
+        public const int LockModeLockedClosed = 1;
+
         private bool _open;
 
         public DrawerLayout(Context context) : base(context) { }

@@ -92,7 +92,7 @@ namespace GartaVel.Droid.Activities
                 if (entry.Name.Contains("GartaVel.Droid.Fragments.WatchlistsView") || entry.Name.Contains("GartaVel.Droid.Fragments.FeedBackView"))
                 {
                     // Pops everything above the most recent root-screen entry, keeping that entry.
-                    this.SupportFragmentManager.PopBackStack(entry.Id + 1, (int)Android.Support.V4.App.FragmentManager.PopBackStackInclusive);
+                    this.SupportFragmentManager.PopBackStack(entry.Id + 1, Android.Support.V4.App.FragmentManager.PopBackStackInclusive);
                     break;
                 }
             }

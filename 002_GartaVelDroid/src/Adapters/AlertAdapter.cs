@@ -15,6 +15,7 @@ using Java.Lang;
 using Android.Graphics;
 using Android.Support.V4.App;
 using Android.Support.V7.Widget.Helper;
+using GartaVel.Core.Configurations;
 using GartaVel.Core.Enums;
 using GartaVel.Core.Extensions;
 using GartaVel.Droid.Adapters.Base;
@@ -166,16 +167,16 @@ namespace GartaVel.Droid.Adapters
             #endregion
 
             #region Additinal values
-            var openValue = string.Format("{0:0.00}", ((double?)item.Open).RoundDown(2));
+            var openValue = string.Format("{0:0.00}", item.Open.RoundDown(2));
             itemHolder.LabelOpenValue.Text = openValue;
 
-            var closeValue = string.Format("{0:0.00}", ((double?)item.Close).RoundDown(2));
+            var closeValue = string.Format("{0:0.00}", item.Close.RoundDown(2));
             itemHolder.LabelCloseValue.Text = closeValue;
 
-            var highValue = string.Format("{0:0.00}", ((double?)item.High).RoundDown(2));
+            var highValue = string.Format("{0:0.00}", item.High.RoundDown(2));
             itemHolder.LabelHighValue.Text = highValue;
 
-            var lowValue = string.Format("{0:0.00}", ((double?)item.Low).RoundDown(2));
+            var lowValue = string.Format("{0:0.00}", item.Low.RoundDown(2));
             itemHolder.LabelLowValue.Text = lowValue;
 
             // The "#" digits print nothing for zero, so a missing or zero volume shows as an empty
@@ -226,7 +227,7 @@ namespace GartaVel.Droid.Adapters
             #endregion
 
             itemHolder.Chart.Chart = new DonutChart() { Entries = item.ChartData };
-            ((itemHolder.Chart.Chart) as DonutChart).HoleRadius = 0.77f;
+            ((itemHolder.Chart.Chart) as DonutChart).HoleRadius = Constants.Charts.ChartHoleRadius;
             itemHolder.Chart.Chart.BackgroundColor = new SkiaSharp.SKColor(0, 0, 0, 0);
 
             // Infinity and NaN are blanked so the chart label never shows "∞%" or "NaN%".

@@ -225,9 +225,8 @@ namespace GartaVel.Droid.Adapters
                 if (constraint == null)
                     return filterResults;
 
-                // The lowered text is not used. Every item in ItemsSource is returned, because the
-                // query already happens upstream.
-                var lowerConstraintValue = constraint.ToString().ToLower();
+                // Every item in ItemsSource is returned, because the query already happens
+                // upstream.
                 var filtered = _companyAdapter.ItemsSource.ToArray();
 
                 // Filter results cross the Java boundary, so items are wrapped here and unwrapped

@@ -167,7 +167,7 @@ namespace GartaVel.Droid.Fragments
         private void InitAdapter()
         {
             _adapter = new AlertWhenAdapter(_spinner);
-            _spinner.Adapter = (ISpinnerAdapter)_adapter;
+            _spinner.Adapter = _adapter;
         }
 
         private void SetBinding()

@@ -13,10 +13,7 @@ namespace GartaVel.Droid.Helpers
         {
             try
             {
-                var currentSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-                var currentSeparatorChar = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
-
-                return currentSeparatorChar;
+                return CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
             }
             catch
             {

@@ -40,7 +40,7 @@ namespace GartaVel.Droid.Helpers
         public override int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder)
 		{
 			var dragFlags = 0;
-			var swipeFlags = (int)(ItemTouchHelper.Left | ItemTouchHelper.Right);
+			var swipeFlags = ItemTouchHelper.Left | ItemTouchHelper.Right;
 
 			return MakeMovementFlags(dragFlags, swipeFlags);
 		}

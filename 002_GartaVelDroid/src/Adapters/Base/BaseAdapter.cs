@@ -1,5 +1,6 @@
 using System;
 using Android.Support.V7.Widget;
+using Android.Support.V7.Widget.Helper;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
@@ -250,15 +251,14 @@ namespace GartaVel.Droid.Adapters.Base
 		}
 
         /// <summary>
-        /// Direction 4 opens the buttons; any other direction closes them. The position is
+        /// A left swipe opens the buttons; any other direction closes them. The position is
         /// remembered for HideLastItemSelected.
         /// </summary>
         public void OnItemSwipeDirection(int position, int direction)
 		{
             var itemSelected = ItemsSource.ElementAt(position);
-            var swipeToLeftDirection = 4;
 
-            itemSelected.ButtonsVisible = direction == swipeToLeftDirection;
+            itemSelected.ButtonsVisible = direction == ItemTouchHelper.Left;
             NotifyItemChanged(position);
 			_lastSelectedPosition = position;
         }

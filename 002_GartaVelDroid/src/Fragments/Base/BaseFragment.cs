@@ -1,5 +1,6 @@
 using Android.OS;
 using Android.Runtime;
+using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
 using GartaVel.Core.ViewModels.Base;
@@ -92,18 +93,18 @@ namespace GartaVel.Droid.Fragments.Base
         }
 
         /// <summary>
-        /// Lock mode 1 locks the drawer closed; the settings, password and account screens close it
-        /// and use 0 to unlock it.
+        /// The drawer is locked closed; the settings, password and account screens close it and
+        /// unlock it.
         /// </summary>
         private void SetUpDrawerLayout()
         {
-            int lockMode = 1;
+            int lockMode = DrawerLayout.LockModeLockedClosed;
             if (FragmentId == Resource.Layout.SettingsView
                 || FragmentId == Resource.Layout.ChangePasswordView
                 || FragmentId == Resource.Layout.EditAccountView)
             {
                 (Activity as MainActivity).DrawerLayout.CloseDrawers();
-                lockMode = 0;
+                lockMode = DrawerLayout.LockModeUnlocked;
             }
 
             (Activity as MainActivity).DrawerLayout.SetDrawerLockMode(lockMode);
