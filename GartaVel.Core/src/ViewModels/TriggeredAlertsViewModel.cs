@@ -272,9 +272,9 @@ namespace GartaVel.Core.ViewModels
         /// Callback handed to each item. The item is stored in _deleteModel before the shared
         /// delete runs, which takes it from there before its request.
         /// </summary>
-        private async void DeleteAlert(TriggeredAlertItemModel baseModel)
+        private async void DeleteAlert(TriggeredAlertItemModel model)
         {
-            _deleteModel = baseModel;
+            _deleteModel = model;
             await DeleteAlert();
         }
 
@@ -290,9 +290,9 @@ namespace GartaVel.Core.ViewModels
                 });
         }
 
-        private void MarkAlert(TriggeredAlertItemModel baseModel)
+        private void MarkAlert(TriggeredAlertItemModel model)
         {
-            baseModel.IsViewed = true;
+            model.IsViewed = true;
         }
 
     }

@@ -150,22 +150,22 @@ namespace GartaVel.Core.ViewModels
 
                 if (result == null) return;
 
-                foreach (var coutersData in result.WatchListsCounters)
+                foreach (var countersData in result.WatchListsCounters)
                 {
-                    var dbItem = WatchlistItemModels.FirstOrDefault(x => x.Id == coutersData.WatchlistId);
+                    var watchlistItem = WatchlistItemModels.FirstOrDefault(x => x.Id == countersData.WatchlistId);
 
-                    if (dbItem is null) continue;
+                    if (watchlistItem is null) continue;
 
-                    var index = WatchlistItemModels.IndexOf(dbItem);
+                    var index = WatchlistItemModels.IndexOf(watchlistItem);
 
                     // A new instance replaces the row so the view rebinds it, and it therefore
                     // needs its callbacks set again.
                     WatchlistItemModels[index] = new WatchlistItemModel
                     {
-                        AlertsCount = coutersData.AlertsCount,
-                        Title = dbItem.Title,
-                        Id = dbItem.Id,
-                        TriggeredCount = coutersData.TriggeredAlertsCount,
+                        AlertsCount = countersData.AlertsCount,
+                        Title = watchlistItem.Title,
+                        Id = watchlistItem.Id,
+                        TriggeredCount = countersData.TriggeredAlertsCount,
                         DeleteWatchlist = DeleteWatchlist,
                         UpdateWatchlist = UpdateWatchlist
                     };

@@ -89,21 +89,21 @@ namespace GartaVel.Core.ViewModels.Main
                 return;
             }
 
-            var callback = await Execute(() => _alertsProvider.GetCompanyNames());
+            var response = await Execute(() => _alertsProvider.GetCompanyNames());
 
             // Retries once, and only on cancellation.
-            if (callback.HasErrors && callback.Exception is TaskCanceledException)
+            if (response.HasErrors && response.Exception is TaskCanceledException)
             {
-                callback = await Execute(() => _alertsProvider.GetCompanyNames());
+                response = await Execute(() => _alertsProvider.GetCompanyNames());
             }
 
             // On any remaining error, the saved list stays as it was and no message is published.
-            if (callback.HasErrors)
+            if (response.HasErrors)
             {
                 return;
             }
 
-            var companiesActive = _mapper.Map<IEnumerable<ResponseCompanyNameModel>, IEnumerable<SelectCompanyItemModel>>(callback.Object).ToList();
+            var companiesActive = _mapper.Map<IEnumerable<ResponseCompanyNameModel>, IEnumerable<SelectCompanyItemModel>>(response.Object).ToList();
 
             _fileCompanyService.SaveComnpaniesName(companiesActive);
 
